@@ -1,0 +1,24 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class HelperFacebookTracking : Singleton<HelperFacebookTracking>
+{
+    /// <summary>
+    /// Puts the package name in a local dictionary; the price arguments and the dictionary are not
+    /// used anywhere.
+    /// </summary>
+    public void LogPurchase(float priceAmount, string priceCurrency, string packageName)
+    {
+        Dictionary<string, object> a = new Dictionary<string, object>();
+        a["tanoojump_packagename"] = packageName;
+    }
+
+    /// <summary>
+    /// numGold is not read, and the dictionary is dropped when the method returns.
+    /// </summary>
+    public void LogSpentCredits(int numGold, string storeItem)
+    {
+        Dictionary<string, object> a = new Dictionary<string, object>();
+        a["tanoojump_purchased_item"] = storeItem;
+    }
+}
