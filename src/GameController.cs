@@ -993,7 +993,7 @@ public class GameController : GameSocleController
 	public override void EndGame(bool win)
 	{
 		btnUp.IsInGame = btnRight.IsInGame = btnLeft.IsInGame = btnDown.IsInGame = false;
-		Singleton<GameMain>.Instance.config.playerPrefsKeyCurrentGameModeID = _currentRound;
+		HelperPlayerPrefs.SetInt("ppKeyLastRound" + Singleton<GameMain>.Instance.config.playerPrefsKeyCurrentGameModeID, _currentRound);
 
 		base.EndGame(win);
 	}

@@ -117,6 +117,11 @@ public class SDKManager : Singleton<SDKManager>
         }
     }
 
+    // Package popup style sent by the SDK: cheat buy/close buttons, price alpha 0-255.
+    public bool IsCheatBuy { get; set; }
+    public bool IsCheatClose { get; set; }
+    public int PriceOpactiy { get; set; } = 255;
+
     #region FlyRouge特有代码
 
     public void SetButton(string value)

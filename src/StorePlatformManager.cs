@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Stand-in for the store's billing service (not rebuilt): it knows the products of
+/// Constants.purchases and their prices, and it never completes a purchase.
+/// </summary>
+public class StorePlatformManager : MonoBehaviour
+{
+    public PurchaseData[] products = Constants.purchases;
+
+    public string GetFormattedPrice(string productId)
+    {
+        PurchaseData product = Find(productId);
+        return product.id == 0 ? string.Empty : product.price + "\u00A0元";
+    }
+
+    public long GetMicroPrice(string productId)
+    {
+        return (long)(Find(productId).price * 1000000);
+    }
+
+    /// <summary>
+    /// No payment can be made here: every purchase answers unpaid.
+    /// </summary>
+    public bool Purchase(string productId)
+    {
+        Debug.Log("StorePlatformManager: " + productId + " not paid (no billing service)");
+        return false;
+    }
+
+    PurchaseData Find(string productId)
+    {
+        return Array.Find(products, p => p.androidId == productId || p.iosId == productId || p.id.ToString() == productId);
+    }
+}

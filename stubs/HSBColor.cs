@@ -1,0 +1,35 @@
+// Stand-in for the HSBColor utility struct (hue, saturation, brightness in 0..1) with conversion to an RGB Color.
+using UnityEngine;
+
+public struct HSBColor
+{
+    public float h, s, b, a;
+
+    public HSBColor(float h, float s, float b, float a = 1f)
+    {
+        this.h = h;
+        this.s = s;
+        this.b = b;
+        this.a = a;
+    }
+
+    public static Color ToColor(HSBColor hsb)
+    {
+        float h = (hsb.h - System.MathF.Floor(hsb.h)) * 6f;
+        int sector = (int)h % 6;
+        float f = h - (int)h;
+        float v = hsb.b;
+        float p = v * (1f - hsb.s);
+        float q = v * (1f - hsb.s * f);
+        float t = v * (1f - hsb.s * (1f - f));
+        switch (sector)
+        {
+            case 0: return new Color(v, t, p, hsb.a);
+            case 1: return new Color(q, v, p, hsb.a);
+            case 2: return new Color(p, v, t, hsb.a);
+            case 3: return new Color(p, q, v, hsb.a);
+            case 4: return new Color(t, p, v, hsb.a);
+            default: return new Color(v, p, q, hsb.a);
+        }
+    }
+}
