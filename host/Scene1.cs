@@ -201,7 +201,7 @@ public static partial class Scenes
         gc.hudRound = Txt("hud_round", hud.transform, "1");
         gc.hudRoundJauge = Img("hud_round_jauge", hud.transform);
         Off(Img("roundIcon", hud.transform).gameObject);
-        GameObject notif = Ui("hud_mission_completed", hud.transform, typeof(MissionNotifController));
+        GameObject notif = Ui("hud_mission_completed", c, typeof(MissionNotifController));
         notif.GetComponent<MissionNotifController>().label = Txt("hud_mission_completed_txt", notif.transform);
         notif.GetComponent<MissionNotifController>().missionNotifSound = Snd("missionNotif");
         AnimEvent(notif, "MissionNotifOpen", 2f, "EndAnimNotif");
@@ -265,8 +265,6 @@ public static partial class Scenes
         MissionsLevelController level = Ui("home_missions_level", h, typeof(MissionsLevelController)).GetComponent<MissionsLevelController>();
         level.title = Txt("home_missions_level_title", level.transform);
         level.level = Txt("home_missions_level_value", level.transform);
-        menuMissions.isUnlockable = true;
-        menuMissions.levelController = level;
         gc.missionsController = menuMissions;
         MenuController mc = menu.GetComponent<MenuController>();
         mc.gameController = gc;
@@ -347,7 +345,9 @@ public static partial class Scenes
         end.bestIcon = Img("end_best_icon", best.transform).gameObject;
         end.coinsCounter = Counter("end_coins", e);
         end.missionsController = Missions("end_missions", e);
-        end.missionsController.levelController = level;
+        end.missionsController.levelController = Ui("end_missions_level", e, typeof(MissionsLevelController)).GetComponent<MissionsLevelController>();
+        end.missionsController.levelController.title = Txt("end_missions_level_title", end.missionsController.levelController.transform);
+        end.missionsController.levelController.level = Txt("end_missions_level_value", end.missionsController.levelController.transform);
         mc.panelEnd = end.gameObject;
         end.menuMissionsController = menuMissions;
         end.buttonVideoGift = Btn("end_btn_gift", e, end.GiftVideoClicked).gameObject;

@@ -30,10 +30,8 @@ public class MissionsController : MonoBehaviour
     /// Types counted within one game: unfinished progress is lost when a game ends or starts.
     /// </summary>
     private static readonly int[] CONTINUOUS_TYPES = { 2, 4, 24, 34, 43 };
-    private const int SKIP_COST = 200;
 
     public MissionController[] items;
-    public bool isUnlockable;
     public GameObject buttonComplete;
     public MissionsLevelController levelController;
 
@@ -57,13 +55,6 @@ public class MissionsController : MonoBehaviour
     void OnEnable()
     {
         _isSyncPending = true;
-        if (isUnlockable)
-            EventManager.OnClickMission += SkipMission;
-    }
-
-    void OnDisable()
-    {
-        EventManager.OnClickMission -= SkipMission;
     }
 
     /// <summary>
@@ -88,7 +79,7 @@ public class MissionsController : MonoBehaviour
         }
     }
 
-    public static MissionData[] GetCurrentMissions()
+    static MissionData[] GetCurrentMissions()
     {
         int group = Singleton<GameMain>.Instance.config.playerPrefsKeyMissionsGroup;
         int[] row = GROUPS[group % GROUPS.Length];
@@ -296,28 +287,9 @@ public class MissionsController : MonoBehaviour
         for (int i = 0; i < items.Length; i++)
         {
             items[i].Index = i;
-            items[i].IsUnlockable = isUnlockable;
             SetMission(items[i], missions[i]);
         }
         if (buttonComplete)
             buttonComplete.SetActive(AreAllCurrentMissionsCompleted());
-    }
-
-    /// <summary>
-    /// The cost button of an entry completes its mission for SKIP_COST coins.
-    /// </summary>
-    void SkipMission(MissionData mission)
-    {
-        PlayerInforConfig config = Singleton<GameMain>.Instance.config;
-        foreach (MissionController item in items)
-        {
-            if (item.Mission.missionID == mission.missionID && !item.IsMissionCompleted() && config.playerPrefsKeyCoins >= SKIP_COST)
-            {
-                EventManager.UpdateCoin(-SKIP_COST, true, UpdateCoinType.skipRound);
-                item.CompleteMission();
-                if (buttonComplete)
-                    buttonComplete.SetActive(AreAllCurrentMissionsCompleted());
-            }
-        }
     }
 }
