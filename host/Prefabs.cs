@@ -75,7 +75,7 @@ public static partial class Scenes
         freeItem.GetComponent<Button>().onClick.AddListener(fi.ItemClicked);
 
         GameObject custoItem = Prefab("shop_item_customization", typeof(RectTransform), typeof(Image), typeof(Button), typeof(CustomizationItemController));
-        Anim(custoItem, null, "CustomizationUnlocked", "CustomizationUnlockedDelay").enabled = false;
+        Anim(custoItem, "SetUnlocked", "CustomizationUnlocked", "CustomizationUnlockedDelay").enabled = false;
         CustomizationItemController cu = custoItem.GetComponent<CustomizationItemController>();
         cu.icon = Img("shop_item_icon", custoItem.transform);
         cu.lockIcon = Img("shop_item_lock", custoItem.transform).gameObject;

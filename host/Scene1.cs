@@ -91,7 +91,7 @@ public static partial class Scenes
         bg.foreground0 = At(Obj("foreground0", t, typeof(SpriteRenderer)), 0, -475, -110);
         Transform g2 = gc.transform;
         gc.itemsContainer = Obj("game_items", g2);
-        PlayerController player = Obj("game_player", g2, typeof(PlayerController)).GetComponent<PlayerController>();
+        PlayerController player = Off(Obj("game_player", g2, typeof(PlayerController))).GetComponent<PlayerController>();
         player.prefabScore = Prefabs["score_anim"];
         player.prefabShield = Prefabs["bonus_shield"];
         player.prefabMagnet = Prefabs["bonus_magnet"];

@@ -118,10 +118,8 @@ public class CoinsItemController : MonoBehaviour
                 {
                     GameMain.CheckBuyItem(500, Currency.Coin, () =>
                     {
-                        // With no saved data this is the first copy. Otherwise one is added, e.g.
-                        // a stored count of 2 saves 3.
-                        int num = Singleton<GameMain>.Instance.GetPropData(int.Parse(itemId)) == null ? 1 : Singleton<GameMain>.Instance.GetPropData(int.Parse(itemId)).propCount + 1;
-                        Singleton<GameMain>.Instance.SaveProp(int.Parse(itemId), num);
+                        // SaveProp adds to the stored count: a stored count of 2 saves 3.
+                        Singleton<GameMain>.Instance.SaveProp(int.Parse(itemId), 1);
                         ClosePanel();
                     }, () =>
                     {

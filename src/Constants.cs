@@ -40,7 +40,7 @@ public static class Constants
         {
             UnlockData unlock = new UnlockData { type = UnlockCustoType.coin, value = i * 50 };
             if (i == 29 || i == 30)
-                unlock = new UnlockData { type = UnlockCustoType.pack, value = (int)(i == 29 ? PackageType.MagicHat : PackageType.SuperPanda) };
+                unlock = new UnlockData { type = UnlockCustoType.pack };
             else if (i > 30)
                 unlock = new UnlockData { type = UnlockCustoType.level, value = new[] { 10, 8, 6, 3, 2 }[i - 31] };
             hats[i] = new CustomizationData { id = i, preview = "custo-preview-" + i, icon = "custo-icon-" + i, playfabID = "hat" + i, unlockData = unlock };

@@ -9,7 +9,7 @@ public static class HelperSharing
 
     public static void AttachScreenShot(bool isEndGame)
     {
-        _withScreenShot = true;
+        _withScreenShot = isEndGame;
     }
 
     public static void ShareClicked(bool withLink, bool isEndGame)

@@ -63,11 +63,11 @@ public class ProupPromptManager : MonoBehaviour
         buy.onClick.RemoveAllListeners();
         buy.onClick.AddListener(() => 
         {
+            ClosePanel();
             if (successCall != null)
             {
                 successCall();
             }
-            ClosePanel();
         });
         if (ProupPromptManager.Instance != null) {
             if (promptType == "真的要离开了吗？")

@@ -40,7 +40,6 @@ public class StarterPackManager : MonoBehaviour
 
     void OnEnable()
     {
-        gameObject.SetActive(false);
         try
         {
             UpdateNewCost(StoreItemsManager.GetPrice(HelperPlayFab.instance.starterPackInstance.starterPackId));

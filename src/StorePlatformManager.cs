@@ -20,15 +20,6 @@ public class StorePlatformManager : MonoBehaviour
         return (long)(Find(productId).price * 1000000);
     }
 
-    /// <summary>
-    /// No payment can be made here: every purchase answers unpaid.
-    /// </summary>
-    public bool Purchase(string productId)
-    {
-        Debug.Log("StorePlatformManager: " + productId + " not paid (no billing service)");
-        return false;
-    }
-
     PurchaseData Find(string productId)
     {
         return Array.Find(products, p => p.androidId == productId || p.iosId == productId || p.id.ToString() == productId);
