@@ -87,6 +87,19 @@ public static class Program
                 }
                 EngineHost.Step();
                 break;
+            case "drag":
+                ScrollRectSnap snap = Active(arg).Select(g => g.GetComponent<ScrollRectSnap>()).FirstOrDefault(s => s != null);
+                if (snap == null)
+                {
+                    output.WriteLine("error: no active scroll " + arg);
+                    return true;
+                }
+                snap.StartDrag();
+                snap.panel.anchoredPosition += new Vector2(index, 0);
+                EngineHost.Step();
+                snap.EndDrag();
+                EngineHost.Step();
+                break;
             case "key":
                 EngineHost.PressKey(Enum.Parse<KeyCode>(arg));
                 EngineHost.Step();
@@ -102,7 +115,7 @@ public static class Program
                 {
                     Text text = g.GetComponent<Text>();
                     string path = PathOf(g.transform);
-                    if (text != null && (arg == null || ("/" + path + "/").Contains("/" + arg + "/")))
+                    if (text != null && g.GetComponentsInParent<CanvasGroup>().All(c => c.alpha > 0) && (arg == null || ("/" + path + "/").Contains("/" + arg + "/")))
                     {
                         output.WriteLine(path + ": " + text.text);
                     }

@@ -32,6 +32,7 @@ public static partial class Scenes
         Obj("_sdk_NPBinding", null, typeof(Rating));
         GameObject anim = Off(Ui("anim_earningCoins", null, typeof(Image), typeof(AnimWinCoinsController)));
         AnimEvent(anim, "WinCoin", 1f, "EndAnimation");
+        AnimEvent(anim, null, 1f, "EndAnimation");
 
         GameObject loaderCanvas = Ui("canvas_loader", null);
         GameLoader loader = Obj("GameLoader", null, typeof(GameLoader)).GetComponent<GameLoader>();
@@ -293,7 +294,7 @@ public static partial class Scenes
         options.btLang = Btn("options_btn_lang", o, options.LangClicked, "", "bt-lang-english");
         options.btTutoGame = Btn("options_btn_tuto", o, options.TutoGameClicked, "", "bt-tuto-on");
         options.btRestore = Btn("options_btn_restore", o, options.RestoreClicked, "");
-        options.btControls = Btn("options_btn_controls", o, options.ControlsGameClicked, "");
+        options.btControls = Btn("options_btn_controls", o, options.ControlsGameClicked, "CONTROLS");
         Btn("options_btn_reset", o, options.ResetClicked, "RESET");
         Btn("options_btn_back", o, mc.BackClicked);
         mc.panelOptions = options.gameObject;
@@ -302,6 +303,7 @@ public static partial class Scenes
         options.tutoPanel = Ui("options_tuto", o, typeof(ScrollRectSnap));
         options.tutoPanelContent = Ui("options_tuto_content", options.tutoPanel.transform, typeof(HelperTexts));
         ScrollRectSnap tutoSnap = options.tutoPanel.GetComponent<ScrollRectSnap>();
+        tutoSnap.speed = 10f;
         tutoSnap.panel = options.tutoPanelContent.GetComponent<RectTransform>();
         tutoSnap.center = Ui("options_tuto_center", options.tutoPanel.transform).GetComponent<RectTransform>();
         tutoSnap.pagination = Ui("options_tuto_pagination", options.tutoPanel.transform, typeof(GridLayoutGroup), typeof(Pagination)).GetComponent<Pagination>();
@@ -472,6 +474,7 @@ public static partial class Scenes
         shop.earningCoins = earning;
         shop.scrollPanel = Ui("shop_panel_shopScroll", s, typeof(ScrollRectSnap));
         ScrollRectSnap snap = shop.scrollPanel.GetComponent<ScrollRectSnap>();
+        snap.speed = 10f;
         GameObject content = Ui("shop_panel_content", shop.scrollPanel.transform);
         snap.panel = content.GetComponent<RectTransform>();
         snap.center = Ui("shop_panel_center", shop.scrollPanel.transform).GetComponent<RectTransform>();

@@ -25,6 +25,12 @@ public class Localization : Singleton<Localization>
         return string.Format(GetText(key), values);
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        _texts = null;
+    }
+
     public string GetTextByKey(string key)
     {
         return GetText(key);

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The menu canvas: which screen is shown (home, options, shop on one of its pages, game, pause,
-/// end) and the transitions the screens start (navigation locked) and finish.
+/// The menu canvas: which screen is shown (home, options, shop, game, pause, end) and the
+/// transitions the screens start (navigation locked) and finish.
 /// </summary>
 public class MenuController : MonoBehaviour
 {
@@ -24,7 +24,6 @@ public class MenuController : MonoBehaviour
     public GameObject panelEnd;
 
     private MenuScreen _screen = MenuScreen.Home;
-    private int _shopPage;
     private bool _isLocked;
 
     /// <summary>
@@ -33,11 +32,6 @@ public class MenuController : MonoBehaviour
     public bool IsHome
     {
         get { return _screen <= MenuScreen.Shop; }
-    }
-
-    public int ShopPage
-    {
-        get { return _shopPage; }
     }
 
     void Start()
@@ -61,9 +55,12 @@ public class MenuController : MonoBehaviour
         return IsHome && !_isLocked;
     }
 
+    /// <summary>
+    /// The shop's arrows moved to page id: the shop is the current menu (the shop keeps its page).
+    /// </summary>
     public void UpdateCurrentMenu(int id)
     {
-        _shopPage = id;
+        _screen = MenuScreen.Shop;
     }
 
     #region Home buttons
@@ -80,7 +77,6 @@ public class MenuController : MonoBehaviour
 
     public void ShopClicked(int shopId)
     {
-        _shopPage = shopId;
         panelShop.GetComponent<ShopController>().SetOpenShopId(shopId, _screen == MenuScreen.Shop);
         ShowScreen(MenuScreen.Shop);
     }
@@ -145,6 +141,7 @@ public class MenuController : MonoBehaviour
     {
         gameController.QuitPause();
         gameController.Hide();
+        gameController.uiGame.SetActive(false);
         ShowScreen(MenuScreen.Home);
     }
 
@@ -179,7 +176,6 @@ public class MenuController : MonoBehaviour
     /// </summary>
     public void QuitEndToShopStart(int page)
     {
-        _shopPage = page;
         _isLocked = _screen != MenuScreen.Shop;
         panelShop.GetComponent<ShopController>().SetOpenShopId(page, !_isLocked);
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator (engine not rebuilt): triggers play scene-registered placeholder clips whose events are sent as messages.
+// Stand-in for Unity's Animator (engine not rebuilt): triggers play scene-registered placeholder clips whose events are sent as messages; a clip without trigger is the entry state, played on activation.
 using System;
 using System.Collections.Generic;
 
@@ -46,6 +46,7 @@ namespace UnityEngine
             if (c != null) Play(c);
         }
         void Play(AnimClip c) { current = c; t = 0; nextEvent = 0; }
+        internal void Rebind() { var c = clips.Find(x => x.trigger == null); if (c != null) Play(c); }
 
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && (bool)v; }

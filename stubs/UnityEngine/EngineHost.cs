@@ -255,6 +255,7 @@ namespace UnityEngine
         static void Activate(GameObject go)
         {
             if (deferActivation > 0) return;
+            foreach (var an in go.comps.OfType<Animator>()) an.Rebind();
             foreach (var mb in go.comps.OfType<MonoBehaviour>().ToList())
             {
                 if (!go.activeInHierarchy) return;
