@@ -145,7 +145,8 @@ public class MenuTests : Play
         Do("wait 3", "click home_btn_options", "click options_btn_music", "click options_btn_sound", "click options_btn_tuto", "click options_btn_controls");
         Assert.Contains("CONTROLS : 1", Show("options_btn_controls"));
         Assert.Equal("bt-tuto-off", Sprite("options_btn_tuto"));
-        Do("quit");
+        Assert.Contains("VERSION : " + Application.version, Show("options_txt_version"));
+        Do("click options_btn_reset", "quit");
         Start();
         Do("wait 3");
         Do("click home_btn_options");
@@ -153,6 +154,7 @@ public class MenuTests : Play
         Assert.Equal("bt-sound-off", Sprite("options_btn_sound"));
         Assert.Equal("bt-tuto-off", Sprite("options_btn_tuto"));
         Assert.True(SoundManager.Instance.musicSource.mute && SoundManager.Instance.soundSource.mute);
+        Assert.Contains("menu_coins_txt: 10,000", Show("menu_coins"));
         Assert.Equal((1, 1, 1, 1), (Config.playerPrefsKeyMusic, Config.playerPrefsKeySound, Config.playerPrefsKeyTutoStepByStep, Config.playerPrefsKeyControls));
 
         Image[] dots = EngineHost.AllObjects().First(g => g.name == "options_tuto_pagination").GetComponentsInChildren<Image>();
