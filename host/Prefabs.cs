@@ -114,6 +114,10 @@ public static partial class Scenes
         Obj("Candy", candy.transform, typeof(EllipsoidParticleEmitter), typeof(ParticleRenderer));
         Obj("Cloud", candy.transform, typeof(ParticleSystem));
         EngineHost.RegisterPrefab("game/environnement/Candy/candy_env", candy);
+        foreach (GameObject weather in new[] { rain, snow, candy })
+        {
+            weather.GetComponent<GUITexture>().color = Color.clear;
+        }
 
         EngineHost.RegisterPrefab("game/environnement/Firefly/firefly_env", Prefab("firefly_env", typeof(ParticleRenderer), typeof(FireflyController)));
     }

@@ -25,6 +25,10 @@ public static partial class Scenes
         sound.rainSource = Source("rain", managers);
         sound.snowSource = Source("snow", managers);
         sound.thunderSource = Source("thunder", managers);
+        foreach (AudioSource weather in new[] { sound.rainSource, sound.snowSource })
+        {
+            (weather.clip, weather.loop, weather.enabled) = (Snd(weather.name), true, false);
+        }
         GameObject mainCamera = At(Obj("Main Camera", null, typeof(Camera)), 0, 0, -500);
         mainCamera.tag = "MainCamera";
         mainCamera.GetComponent<Camera>().orthographicSize = 1080f;
@@ -145,8 +149,10 @@ public static partial class Scenes
         GafChild("furry_clip", gc.furryTitle.transform, 60);
         gc.furryTitleEnd = Off(Obj("game_furry_title_end", g2, typeof(SimpleAnimController)));
         GafChild("furry_end_clip", gc.furryTitleEnd.transform, 40);
-        gc.prebabRound = Off(Obj("game_round", g2));
-        GafChild("round_clip", gc.prebabRound.transform, 292);
+        gc.prebabRound = Off(Obj("game_round", g2, typeof(Canvas)));
+        GAF.Core.GAFMovieClip round = GafChild("round_clip", gc.prebabRound.transform, 292);
+        round.addCanvasObject(1, "round_banner", GAFInternal.Objects.ObjectBehaviourType.Simple, Shown(1, 58, 0));
+        round.addCanvasObject(2, "round_number", GAFInternal.Objects.ObjectBehaviourType.Masked, Shown(25, 58, 1));
         ResourcesManager res = Off(Obj("res_manager", g2, typeof(ResourcesManager))).GetComponent<ResourcesManager>();
         GameObject[] gafs = Enumerable.Range(1, 21).Select(i => Prefabs["gaf" + i]).ToArray();
         (res.gaf1, res.gaf2, res.gaf3, res.gaf4, res.gaf5, res.gaf6, res.gaf7) = (gafs[0], gafs[1], gafs[2], gafs[3], gafs[4], gafs[5], gafs[6]);
@@ -178,6 +184,11 @@ public static partial class Scenes
         gc.soundResume2 = Snd("resume2");
         gc.soundResume3 = Snd("resume3");
         return bg;
+    }
+
+    static GAFInternal.Data.GAFObjectStateData[] Shown(int from, int to, int z)
+    {
+        return Enumerable.Range(1, to + 1).Select(f => new GAFInternal.Data.GAFObjectStateData { alpha = f >= from && f <= to ? 1f : 0f, localPosition = new Vector2(10 * f, 0), zOrder = z }).ToArray();
     }
 
     static GameObject Island(string name, Transform parent, int parts, float x, float y)

@@ -3,14 +3,13 @@ using UnityEngine;
 
 public struct HSBColor
 {
-    public float h, s, b, a;
+    public float h, s, b;
 
-    public HSBColor(float h, float s, float b, float a = 1f)
+    public HSBColor(float h, float s, float b)
     {
         this.h = h;
         this.s = s;
         this.b = b;
-        this.a = a;
     }
 
     public static Color ToColor(HSBColor hsb)
@@ -24,12 +23,12 @@ public struct HSBColor
         float t = v * (1f - hsb.s * (1f - f));
         switch (sector)
         {
-            case 0: return new Color(v, t, p, hsb.a);
-            case 1: return new Color(q, v, p, hsb.a);
-            case 2: return new Color(p, v, t, hsb.a);
-            case 3: return new Color(p, q, v, hsb.a);
-            case 4: return new Color(t, p, v, hsb.a);
-            default: return new Color(v, p, q, hsb.a);
+            case 0: return new Color(v, t, p, 1f);
+            case 1: return new Color(q, v, p, 1f);
+            case 2: return new Color(p, v, t, 1f);
+            case 3: return new Color(p, q, v, 1f);
+            case 4: return new Color(t, p, v, 1f);
+            default: return new Color(v, p, q, 1f);
         }
     }
 }

@@ -14,7 +14,6 @@ public class NPUtility
 public class NPRateMyApp
 {
     public string title, message, remindLaterButton, rateItButton, dontAskButton;
-    public int timesAsked;
 
     public void SetTextValues(string title, string message, string remindLaterButton, string rateItButton, string dontAskButton)
     {
@@ -27,7 +26,6 @@ public class NPRateMyApp
 
     public void AskForReviewDve()
     {
-        timesAsked++;
         Debug.Log("RateMyApp dialog: " + title + " | " + message + " | [" + remindLaterButton + "] [" + rateItButton + "] [" + dontAskButton + "]");
     }
 }

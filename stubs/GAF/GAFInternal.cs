@@ -186,7 +186,6 @@ namespace GAFInternal.Objects
             this.name = name;
             this.behaviourType = behaviourType;
             this.clip = clip;
-            this.manager = manager;
             objectID = data.id;
             type = data.type;
             visible = data.visible;
@@ -195,7 +194,6 @@ namespace GAFInternal.Objects
         public string name { get; }
         public ObjectBehaviourType behaviourType { get; }
         public GAFBaseClip clip { get; }
-        public GAFBaseObjectsManager manager { get; }
         public uint objectID { get; }
         public Data.GAFObjectType type { get; }
         public bool visible { get; }

@@ -226,6 +226,11 @@ namespace UnityEngine
             {
                 if (_enabled == value) return;
                 _enabled = value;
+                if (this is AudioSource a)
+                {
+                    if (!value) a.Stop();
+                    else if (a.playOnAwake) a.Play();
+                }
                 if (this is MonoBehaviour mb && go != null && go.activeInHierarchy && mb.awoken)
                 {
                     if (value && !mb.live) { mb.live = true; EngineHost.Send(mb, "OnEnable"); }
