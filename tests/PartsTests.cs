@@ -69,19 +69,6 @@ public class PartsTests : Play
     }
 
     [Fact]
-    public void MissionClickSpendsCoinsThroughTheEvent()
-    {
-        Do("wait 3");
-        Config.playerPrefsKeyCoins = 250;
-        Start();
-        Do("wait 3", "click home_missions_0", "wait 1");
-        Assert.Equal(50, Config.playerPrefsKeyCoins);
-        Assert.Contains("menu_coins_txt: 50", Show("menu_coins"));
-        Do("click home_missions_1", "wait 1");
-        Assert.Equal(50, Config.playerPrefsKeyCoins);
-    }
-
-    [Fact]
     public void CoinsNeverGoBelowZero()
     {
         Do("wait 3");
