@@ -113,14 +113,12 @@ public class GameSocleController : MonoBehaviour
 
     public void ReviveClicked()
     {
-        if (popupRevive.activeSelf)
-            EndRevive(true);
+        EndRevive(true);
     }
 
     public void GiveUpClicked()
     {
-        if (popupRevive.activeSelf)
-            EndRevive(false);
+        EndRevive(false);
     }
 
     protected virtual void EndRevive(bool revive)

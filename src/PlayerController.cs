@@ -34,15 +34,9 @@ public class PlayerController : MonoBehaviour
     private bool _isShieldBroken;
     private uint _combo;
     private int _coins;
-    private int _diamonds;
     private float _furryTime;
 
     public int Score { get; set; }
-
-    public int Diamonds
-    {
-        get { return _diamonds; }
-    }
 
     public bool Shield
     {
@@ -190,15 +184,15 @@ public class PlayerController : MonoBehaviour
                 break;
 
             case ItemType.Coin:
-                CollectCoins(1, false);
+                CollectCoins(1);
                 break;
 
             case ItemType.CoinX2:
-                CollectCoins(2, false);
+                CollectCoins(2);
                 break;
 
             case ItemType.Coin2:
-                CollectCoins(_gameController.DiamondPointValue, true);
+                CollectCoins(_gameController.DiamondPointValue);
                 break;
 
             case ItemType.BonusShield:
@@ -251,16 +245,13 @@ public class PlayerController : MonoBehaviour
 
     void CollectBonus()
     {
-        bonusCollected++;
         _character.Collect();
         Singleton<SoundManager>.Instance.PlaySound(bonusSound);
     }
 
-    void CollectCoins(int value, bool isDiamond)
+    void CollectCoins(int value)
     {
         _coins += value;
-        if (isDiamond)
-            _diamonds++;
         _character.Collect();
         Singleton<SoundManager>.Instance.PlaySound(coinSound);
         _gameController.AddValueForMission(3, value);
@@ -352,7 +343,6 @@ public class PlayerController : MonoBehaviour
             isUsingMagnet = false;
             Score = 0;
             _coins = 0;
-            _diamonds = 0;
             _shield = false;
             _gameController.IsShield = false;
             if (_shieldObject)

@@ -163,10 +163,11 @@ namespace GAF.Core
             pushState(false);
         }
 
+        // Asking again for the sequence already playing lets it go on (BonusMagnetController asks every frame).
         public void setSequence(string sequenceName, bool playImmediately)
         {
             int i = Seqs.FindIndex(s => s.name == sequenceName);
-            if (i < 0)
+            if (i < 0 || (i == p.sequence && p.playing))
                 return;
             p.sequence = i;
             p.playing = playImmediately;
