@@ -94,15 +94,36 @@ public class GameTests : Play
         Assert.Contains("Best score : " + score + " (Round 2)", Show("home_panel"));
     }
 
-    [Fact]
-    public void SupportIsWarnedHiddenAndShownAgain()
+    // Round 2 made to remove supports; true once one is warned.
+    bool WarnSupport()
     {
         Play();
         GameController.config["ROUND_2"] = GameController.config["ROUND_2"].Replace("2|25|0|", "2|25|1|");
         Pandas(11);
-        Assert.True(Until(() => Game.supports.Any(s => s.GetComponentInChildren<GAF.Core.GAFMovieClip>().currentFrameNumber > 1), 9));
+        return Until(() => Game.supports.Any(s => s.GetComponentInChildren<GAF.Core.GAFMovieClip>().currentFrameNumber > 1), 9);
+    }
+
+    [Fact]
+    public void SupportIsWarnedHiddenAndShownAgain()
+    {
+        Assert.True(WarnSupport());
         Assert.True(Until(() => Game.supports.Any(s => !s.activeSelf), 4));
         Assert.True(Until(() => Game.supports.All(s => s.activeSelf), 7));
+    }
+
+    [Fact]
+    public void PlayerOnAHiddenSupportFallsOutOfTheScreen()
+    {
+        Assert.True(WarnSupport());
+        int column = System.Array.FindIndex(Game.supports, s => s.GetComponentInChildren<GAF.Core.GAFMovieClip>().currentFrameNumber > 1);
+        string button = column < 2 ? "hud_btn_left" : "hud_btn_right";
+        for (int i = System.Math.Abs(column - 2); i > 0; i--)
+        {
+            Do("down " + button, "wait 0.2", "up " + button);
+        }
+        Assert.True(Until(() => Player.posY < -1800f, 6));
+        Do("wait 3");
+        Assert.Contains("end_txt_score", Show("end_panel"));
     }
 
     [Fact]
@@ -160,6 +181,7 @@ public class GameTests : Play
         Assert.True(Player.GetComponentInChildren<CharacterAnimController>().IsDead);
         Do("wait 4");
         Assert.Contains("end_txt_score", Show("end_panel"));
+        Assert.True(NoErrors());
     }
 
     [Fact]
