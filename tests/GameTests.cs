@@ -301,6 +301,11 @@ public class GameTests : Play
         Assert.Contains("popup_missions_btn_skip", Show("popup_missions"));
         Assert.Equal(100, Config.playerPrefsKeyCoins);
         HelperPlayerPrefs.SetInt("ppKeyBestRound1", 5);
+        EventManager.UpdateCoin(-60, false, UpdateCoinType.game);
+        Start();
+        Do("wait 3", "click home_btn_play", "wait 2", "click popup_missions_btn_skip", "wait 1");
+        Assert.Contains("popup_missions_btn_skip", Show("popup_missions"));
+        EventManager.UpdateCoin(60, false, UpdateCoinType.game);
         Start();
         Do("wait 3", "click home_btn_play", "wait 2", "click popup_missions_btn_skip", "wait 1");
         Assert.DoesNotContain("popup_missions_btn_skip", Show("popup_missions"));
