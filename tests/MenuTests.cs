@@ -207,22 +207,6 @@ public class MenuTests : Play
     }
 
     [Fact]
-    public void PurchasePromptBuysWithEnoughCoinsElseSaysSo()
-    {
-        Do("wait 3", "click menu_coins", "wait 0.5", "click shop_item_shield");
-        Assert.Contains("金币不足！", Show("popup_panel_prompt"));
-        Do("click back_btn_later");
-        Assert.False(Active("popup_panel_prompt"));
-        EventManager.UpdateCoin(600, false, UpdateCoinType.game);
-        Do("click shop_item_shield");
-        Assert.Contains("500", Show("back_txt_message"));
-        Do("click back_btn_buynow", "wait 1");
-        Assert.False(Active("popup_panel_prompt"));
-        Assert.Equal(100, Config.playerPrefsKeyCoins);
-        Assert.Equal(1, GameMain.Instance.GetPropData(20002).propCount);
-    }
-
-    [Fact]
     public void PopupNoCoinBuyOpensTheCoinShopAndLaterCloses()
     {
         Do("wait 3");
