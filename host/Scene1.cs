@@ -21,7 +21,6 @@ public static partial class Scenes
         sound.sound2Source = Source("sound2", managers);
         sound.comboSource = Source("combo", managers);
         sound.loopSource = Source("loop", managers);
-        sound.loop2Source = Source("loop2", managers);
         sound.rainSource = Source("rain", managers);
         sound.snowSource = Source("snow", managers);
         sound.thunderSource = Source("thunder", managers);
@@ -499,7 +498,6 @@ public static partial class Scenes
         custo.soundCustomizationUI = Snd("customization");
 
         GameObject upgrades = Ui("shop_component_upgrades", c);
-        Txt("shop_upgrades_title", upgrades.transform);
 
         ShopCoinsController coinsShop = Ui("shop_component_coins", c, typeof(ShopCoinsController)).GetComponent<ShopCoinsController>();
         coinsShop.title = Txt("shop_coins_title", coinsShop.transform);

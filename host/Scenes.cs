@@ -158,16 +158,11 @@ public static partial class Scenes
         return r;
     }
 
-    static GAFMovieClip Gaf(GameObject go, uint frames, params (string name, uint start, uint end, bool loop)[] sequences)
-    {
-        GAFMovieClip clip = go.AddComponent<GAFMovieClip>();
-        clip.setTimeline(frames, sequences);
-        return clip;
-    }
-
     static GAFMovieClip GafChild(string name, Transform parent, uint frames, params (string name, uint start, uint end, bool loop)[] sequences)
     {
-        return Gaf(Obj(name, parent), frames, sequences);
+        GAFMovieClip clip = Obj(name, parent).AddComponent<GAFMovieClip>();
+        clip.setTimeline(frames, sequences);
+        return clip;
     }
 
     static (string, uint, uint, bool)[] Numbered(string prefix, int count, uint length, uint last = 0)

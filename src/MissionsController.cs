@@ -6,10 +6,6 @@ using UnityEngine;
 /// The current group of three missions, their progress kept in config.playerPrefsKeyMissionsValues
 /// as "id:value#id:value#id:value" (the string MissionController reads and writes), and the list of
 /// MissionController entries that shows them. Every instance works on the same saved progress.
-/// Mission types: 1 pandas knocked out, 2 pandas knocked out in one game, 3 coins collected,
-/// 4 score in one game, 7 rounds played, 8 games over, 19 bonus modes, 20 fever modes, 23 double
-/// jumps, 24 double jumps in one game, 29 seconds played, 34 seconds in one game, 35 games started,
-/// 37 revives, 42 fury modes, 43 bonus modes in one game.
 /// </summary>
 public class MissionsController : MonoBehaviour
 {

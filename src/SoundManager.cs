@@ -14,7 +14,6 @@ public class SoundManager : Singleton<SoundManager>
     public AudioSource sound2Source;
     public AudioSource comboSource;
     public AudioSource loopSource;
-    public AudioSource loop2Source;
     public AudioSource rainSource;
     public AudioSource snowSource;
     public AudioSource thunderSource;
@@ -39,7 +38,7 @@ public class SoundManager : Singleton<SoundManager>
 
     public void SetSoundMute(bool mute)
     {
-        soundSource.mute = sound2Source.mute = comboSource.mute = loopSource.mute = loop2Source.mute = mute;
+        soundSource.mute = sound2Source.mute = comboSource.mute = loopSource.mute = mute;
         rainSource.mute = snowSource.mute = thunderSource.mute = mute;
     }
 
@@ -71,7 +70,6 @@ public class SoundManager : Singleton<SoundManager>
 
     public void StopSoundLoop2()
     {
-        loop2Source.Stop();
     }
 
     public void PauseMusic()

@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class StorePlatformManager : MonoBehaviour
 {
-    public PurchaseData[] products = Constants.purchases;
-
     public string GetFormattedPrice(string productId)
     {
         PurchaseData product = Find(productId);
@@ -22,6 +20,6 @@ public class StorePlatformManager : MonoBehaviour
 
     PurchaseData Find(string productId)
     {
-        return Array.Find(products, p => p.androidId == productId || p.iosId == productId || p.id.ToString() == productId);
+        return Array.Find(Constants.purchases, p => p.androidId == productId || p.iosId == productId || p.id.ToString() == productId);
     }
 }

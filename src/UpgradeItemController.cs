@@ -18,7 +18,7 @@ public static class UpgradeItemController
     };
 
     /// <summary>
-    /// Null for an unknown or locked upgrade; levels past the table keep its last value.
+    /// Null for an unknown or locked upgrade.
     /// </summary>
     public static int? GetValueById(int id)
     {
@@ -26,7 +26,6 @@ public static class UpgradeItemController
         SkillData skill = upgrades == null ? null : upgrades.Find(s => s.skillID == id);
         if (skill == null || !skill.IsUnLock)
             return null;
-        int[] values = VALUES[id - 1];
-        return values[System.Math.Min(skill.level, values.Length - 1)];
+        return VALUES[id - 1][skill.level];
     }
 }
