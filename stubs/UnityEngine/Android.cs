@@ -1,9 +1,7 @@
 // Stand-in for Unity's Android bridge (engine not rebuilt): the device's activity answers through messages to the SDKManager object.
-using System;
-
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
@@ -24,16 +22,11 @@ namespace UnityEngine
             var sdk = GameObject.Find("SDKManager");
             if (sdk != null) sdk.SendMessage(method, arg);
         }
-        public T Call<T>(string methodName, params object[] args) { Call(methodName, args); return default(T); }
-        public void CallStatic(string methodName, params object[] args) { Debug.Log("AndroidJavaObject " + className + "." + methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { CallStatic(methodName, args); return default(T); }
         public T GetStatic<T>(string fieldName)
         {
             if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(fieldName);
             return default(T);
         }
-        public T Get<T>(string fieldName) { return default(T); }
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

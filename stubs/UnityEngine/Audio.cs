@@ -4,14 +4,6 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public float length { get; set; } = 1f;
-        public int frequency { get { return 44100; } }
-        public int channels { get { return 2; } }
-    }
-
-    public class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public class AudioSource : Behaviour
@@ -29,13 +21,11 @@ namespace UnityEngine
         public AudioClip lastOneShot { get; private set; }
 
         public void Play() { if (clip == null) return; isPlaying = true; paused = false; time = 0; }
-        public void Play(ulong delay) { Play(); }
         public void Stop() { isPlaying = false; paused = false; time = 0; }
         public void Pause() { if (isPlaying) { isPlaying = false; paused = true; } }
         public void UnPause() { if (paused) { paused = false; isPlaying = true; } }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
         public void PlayOneShot(AudioClip clip, float volumeScale) { lastOneShot = clip; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 
         internal void Advance()
         {

@@ -21,8 +21,7 @@ namespace UnityEngine
         static AsyncOperation pendingOp;
         static bool inFrame, inEndOfFrame, quitRequested;
         internal static bool quitCancelled;
-        internal static int currentScene = -1;
-        internal static double now, unscaledNow, levelStart;
+        internal static double now, unscaledNow;
         const float Frame = 1f / 60f;
 
         public static string DataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "data");
@@ -30,7 +29,6 @@ namespace UnityEngine
         public static TextWriter LogWriter { get; set; } = Console.Out;
         public static List<string> Logs = new List<string>();
         public static bool HasQuit { get; private set; }
-        internal static int SceneCount { get { return scenes.Count; } }
         internal static bool InFrame { get { return inFrame; } }
 
         internal static void Log(string line)
@@ -47,10 +45,10 @@ namespace UnityEngine
             foreach (var g in objects) { g.destroyed = true; g.comps.ForEach(c => c.destroyed = true); }
             objects.Clear(); invokes.Clear(); coroutines.Clear(); destroyQueue.Clear(); timers.Clear();
             prefabs.Clear(); scenes.Clear(); Resources.cache.Clear();
-            now = unscaledNow = levelStart = 0;
+            now = unscaledNow = 0;
             Time.timeScale = 1f; Time.frameCount = 0; Time.deltaTime = Time.unscaledDeltaTime = 0;
             Input.Clear(); PlayerPrefs.Drop(); Physics2D.Reset(); Logs.Clear();
-            deferActivation = 0; pendingScene = -1; pendingOp = null; currentScene = -1;
+            deferActivation = 0; pendingScene = -1; pendingOp = null;
             quitRequested = quitCancelled = HasQuit = false;
             Random.InitState(0);
         }
@@ -60,8 +58,6 @@ namespace UnityEngine
         public static void LoadScene(int buildIndex)
         {
             foreach (var g in objects.Where(g => g.transform.parentT == null && !g.ddol && !g.prefab).ToList()) DestroyNow(g);
-            currentScene = buildIndex;
-            levelStart = now;
             deferActivation++;
             try { scenes[buildIndex](); }
             finally { deferActivation--; }
@@ -84,7 +80,6 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
-        public static void SetMouse(bool down, Vector3 position) { Input.mouseTarget = down; Input.mousePos = position; }
         public static void Seed(int seed) { Random.InitState(seed); }
 
         public static void ApplicationPause(bool paused)
@@ -156,7 +151,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv)) continue;
                 if (inv.mb.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.rate > 0) inv.due += inv.rate; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 var m = Find(inv.mb.GetType(), inv.name, 0);
                 if (m == null) Debug.LogError("Trying to Invoke method: " + inv.mb.GetType().Name + "." + inv.name + " couldn't be called.");
                 else Call(inv.mb, m, new object[0]);
@@ -377,7 +372,7 @@ namespace UnityEngine
         }
 
         // ---- Instantiate ----
-        internal static Object Clone(Object original, Transform parent, bool worldStays, Tuple<Vector3, Quaternion> at)
+        internal static Object Clone(Object original, Tuple<Vector3, Quaternion> at)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var rootGo = original as GameObject ?? (original as Component)?.go;
@@ -396,7 +391,6 @@ namespace UnityEngine
             deferActivation++;
             try
             {
-                if (parent != null) clone.transform.SetParent(parent, worldStays);
                 if (at != null) { clone.transform.position = at.Item1; clone.transform.rotation = at.Item2; }
             }
             finally { deferActivation--; }
@@ -406,7 +400,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.name, true) { self = src.self, tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name, true) { self = src.self, tag = src.tag };
             map[src] = g;
             foreach (var c in src.comps.Where(c => !c.destroyed))
             {

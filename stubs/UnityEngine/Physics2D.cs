@@ -6,38 +6,20 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4, FreezeAll = 7 }
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
-    public enum ForceMode2D { Force, Impulse }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionY = 2, FreezeRotation = 4 }
 
     public class Rigidbody2D : Component
     {
         Vector2 _velocity;
         internal bool sleeping;
         internal Vector3 prev;
-        public RigidbodyType2D bodyType { get; set; }
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
         public float gravityScale { get; set; } = 1f;
-        public float mass { get; set; } = 1f;
-        public float drag { get; set; }
-        public float angularDrag { get; set; } = 0.05f;
-        public bool simulated { get; set; } = true;
         public float angularVelocity { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
-        public bool freezeRotation
-        {
-            get { return (constraints & RigidbodyConstraints2D.FreezeRotation) != 0; }
-            set { constraints = value ? constraints | RigidbodyConstraints2D.FreezeRotation : constraints & ~RigidbodyConstraints2D.FreezeRotation; }
-        }
         public Vector2 velocity { get { return _velocity; } set { _velocity = value; if (value != Vector2.zero) sleeping = false; } }
         public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public void MovePosition(Vector2 p) { position = p; }
         public void Sleep() { sleeping = true; }
         public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() { return sleeping; }
-        public bool IsAwake() { return !sleeping; }
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
         internal Vector2 v { get { return _velocity; } set { _velocity = value; } }
     }
 
@@ -52,7 +34,6 @@ namespace UnityEngine
             var c = (Vector2)transform.position + Vector2.Scale(offset, s);
             return new Rect(c.x, c.y, 0, 0);
         }
-        public bool IsTouching(Collider2D other) { return Physics2D.contacts.Keys.Any(k => (k.Item1 == this && k.Item2 == other) || (k.Item1 == other && k.Item2 == this)); }
     }
 
     public class BoxCollider2D : Collider2D
@@ -70,23 +51,17 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
-        public Rigidbody2D rigidbody { get; internal set; }
-        public Rigidbody2D otherRigidbody { get; internal set; }
-        public Vector2 relativeVelocity { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public bool enabled { get { return true; } }
     }
 
     public static class Physics2D
     {
         const float Eps = 0.01f;
-        public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
+        static readonly Vector2 gravity = new Vector2(0, -9.81f);
         internal static HashSet<Tuple<Collider2D, Collider2D>> ignored = new HashSet<Tuple<Collider2D, Collider2D>>();
         internal static Dictionary<Tuple<Collider2D, Collider2D>, bool> contacts = new Dictionary<Tuple<Collider2D, Collider2D>, bool>();
 
-        internal static void Reset() { gravity = new Vector2(0, -9.81f); ignored.Clear(); contacts.Clear(); }
+        internal static void Reset() { ignored.Clear(); contacts.Clear(); }
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { IgnoreCollision(collider1, collider2, true); }
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
@@ -95,10 +70,9 @@ namespace UnityEngine
             var b = Tuple.Create(collider2, collider1);
             if (ignore) { ignored.Add(a); ignored.Add(b); } else { ignored.Remove(a); ignored.Remove(b); }
         }
-        public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2) { return ignored.Contains(Tuple.Create(collider1, collider2)); }
 
         static bool Overlap(Rect a, Rect b) { return a.xMin < b.xMax + Eps && b.xMin < a.xMax + Eps && a.yMin < b.yMax + Eps && b.yMin < a.yMax + Eps; }
-        static bool Dyn(Rigidbody2D r) { return r != null && r.bodyType == RigidbodyType2D.Dynamic && r.simulated; }
+        static bool Dyn(Rigidbody2D r) { return r != null; }
 
         internal static void Step(float dt)
         {
@@ -106,14 +80,12 @@ namespace UnityEngine
             foreach (var rb in objs.SelectMany(g => g.GetComponents<Rigidbody2D>()))
             {
                 rb.prev = rb.transform.position;
-                if (!rb.simulated || rb.sleeping || rb.bodyType == RigidbodyType2D.Static) continue;
-                var v = rb.v;
-                if (rb.bodyType == RigidbodyType2D.Dynamic) v += gravity * rb.gravityScale * dt;
-                if ((rb.constraints & RigidbodyConstraints2D.FreezePositionX) != 0) v.x = 0;
+                if (rb.sleeping) continue;
+                var v = rb.v + gravity * rb.gravityScale * dt;
                 if ((rb.constraints & RigidbodyConstraints2D.FreezePositionY) != 0) v.y = 0;
                 rb.v = v;
                 if (v != Vector2.zero) rb.transform.position += (Vector3)(v * dt);
-                if (!rb.freezeRotation && rb.angularVelocity != 0) rb.transform.rotation = rb.transform.rotation * Quaternion.Euler(0, 0, rb.angularVelocity * dt);
+                if ((rb.constraints & RigidbodyConstraints2D.FreezeRotation) == 0 && rb.angularVelocity != 0) rb.transform.rotation = rb.transform.rotation * Quaternion.Euler(0, 0, rb.angularVelocity * dt);
             }
             var cols = objs.SelectMany(g => g.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
             var bodies = cols.Select(c => c.attachedRigidbody).ToList();
@@ -171,10 +143,8 @@ namespace UnityEngine
                 Send(b, "OnTrigger" + phase, a);
                 return;
             }
-            Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-            var rel = (rb == null ? Vector2.zero : rb.v) - (ra == null ? Vector2.zero : ra.v);
-            Send(a, "OnCollision" + phase, new Collision2D { collider = b, otherCollider = a, rigidbody = rb, otherRigidbody = ra, relativeVelocity = rel });
-            Send(b, "OnCollision" + phase, new Collision2D { collider = a, otherCollider = b, rigidbody = ra, otherRigidbody = rb, relativeVelocity = -rel });
+            Send(a, "OnCollision" + phase, new Collision2D { collider = b });
+            Send(b, "OnCollision" + phase, new Collision2D { collider = a });
         }
 
         static void Send(Collider2D c, string msg, object arg)

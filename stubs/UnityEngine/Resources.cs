@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public class TextAsset : Object
@@ -18,7 +16,6 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text ?? ""); } }
         public override string ToString() { return _text; }
     }
 
@@ -29,36 +26,18 @@ namespace UnityEngine
     }
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
     public class Material : Object
     {
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
-        public Shader shader { get; set; }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public int renderQueue { get; set; }
-        public void SetTexture(string propertyName, Texture texture) { mainTexture = texture; }
-        public void SetColor(string propertyName, Color c) { color = c; }
-        public void SetFloat(string propertyName, float value) { }
     }
     public class Sprite : Object
     {
         Texture2D _texture;
         public Texture2D texture { get { return _texture ?? (_texture = new Texture2D { name = name }); } set { _texture = value; } }
-        public Rect rect { get; set; } = new Rect(0, 0, 64, 64);
-        public Vector2 pivot { get; set; } = new Vector2(32, 32);
-        public float pixelsPerUnit { get; set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name }; }
     }
     public class Mesh : Object
     {
@@ -98,7 +77,7 @@ namespace UnityEngine
             else if (type == typeof(Texture) || type == typeof(Texture2D)) r = new Texture2D();
             else if (type == typeof(AudioClip)) r = new AudioClip();
             else if (type == typeof(Material)) r = new Material();
-            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) r = ScriptableObject.CreateInstance(type);
+            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) r = (Object)Activator.CreateInstance(type, true);
             if (r == null) return null;
             if (string.IsNullOrEmpty(r.name)) r.name = Path.GetFileName(path);
             cache[key] = r;
@@ -136,22 +115,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-        public string name { get { return "scene" + buildIndex; } }
-        public bool isLoaded { get { return true; } }
-    }
-
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene { buildIndex = EngineHost.currentScene }; }
-        public static void LoadScene(int sceneBuildIndex) { EngineHost.QueueScene(sceneBuildIndex); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return EngineHost.QueueScene(sceneBuildIndex); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(sceneBuildIndex); }
-        public static int sceneCountInBuildSettings { get { return EngineHost.SceneCount; } }
     }
 }
