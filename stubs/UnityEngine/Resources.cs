@@ -13,18 +13,12 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         string _text;
-        public TextAsset() { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
         public override string ToString() { return _text; }
     }
 
     public class Texture : Object
-    {
-        public int width { get; set; } = 64;
-        public int height { get; set; } = 64;
-    }
-    public class Texture2D : Texture
     {
     }
     public class Material : Object
@@ -36,13 +30,10 @@ namespace UnityEngine
     }
     public class Sprite : Object
     {
-        Texture2D _texture;
-        public Texture2D texture { get { return _texture ?? (_texture = new Texture2D { name = name }); } set { _texture = value; } }
     }
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public void Clear() { vertices = new Vector3[0]; }
+        public void Clear() { }
     }
 
     public static class Resources
@@ -74,7 +65,7 @@ namespace UnityEngine
             var file = File0(path);
             if (type.IsAssignableFrom(typeof(TextAsset)) && file != null) r = new TextAsset(File.ReadAllText(file));
             else if (type == typeof(Sprite)) r = LoadAll<Sprite>(path).FirstOrDefault() ?? new Sprite();
-            else if (type == typeof(Texture) || type == typeof(Texture2D)) r = new Texture2D();
+            else if (type == typeof(Texture)) r = new Texture();
             else if (type == typeof(AudioClip)) r = new AudioClip();
             else if (type == typeof(Material)) r = new Material();
             else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) r = (Object)Activator.CreateInstance(type, true);
