@@ -8,62 +8,32 @@ namespace UnityEngine
 {
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
     }
 
     public class TextAsset : Object
     {
         string _text;
-        public TextAsset() { }
         public TextAsset(string text) { _text = text; }
         public string text { get { return _text; } }
-        public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text ?? ""); } }
         public override string ToString() { return _text; }
     }
 
     public class Texture : Object
     {
-        public int width { get; set; } = 64;
-        public int height { get; set; } = 64;
-    }
-    public class Texture2D : Texture
-    {
-        public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
-    public class Shader : Object
-    {
-        public static Shader Find(string name) { return new Shader { name = name }; }
     }
     public class Material : Object
     {
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
-        public Shader shader { get; set; }
+        public Material(Material source) { name = source.name; mainTexture = source.mainTexture; color = source.color; }
         public Texture mainTexture { get; set; }
         public Color color { get; set; } = Color.white;
-        public Vector2 mainTextureOffset { get; set; }
-        public Vector2 mainTextureScale { get; set; } = Vector2.one;
-        public int renderQueue { get; set; }
-        public void SetTexture(string propertyName, Texture texture) { mainTexture = texture; }
-        public void SetColor(string propertyName, Color c) { color = c; }
-        public void SetFloat(string propertyName, float value) { }
     }
     public class Sprite : Object
     {
-        Texture2D _texture;
-        public Texture2D texture { get { return _texture ?? (_texture = new Texture2D { name = name }); } set { _texture = value; } }
-        public Rect rect { get; set; } = new Rect(0, 0, 64, 64);
-        public Vector2 pivot { get; set; } = new Vector2(32, 32);
-        public float pixelsPerUnit { get; set; } = 100f;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name }; }
     }
     public class Mesh : Object
     {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public void Clear() { vertices = new Vector3[0]; }
+        public void Clear() { }
     }
 
     public static class Resources
@@ -95,10 +65,10 @@ namespace UnityEngine
             var file = File0(path);
             if (type.IsAssignableFrom(typeof(TextAsset)) && file != null) r = new TextAsset(File.ReadAllText(file));
             else if (type == typeof(Sprite)) r = LoadAll<Sprite>(path).FirstOrDefault() ?? new Sprite();
-            else if (type == typeof(Texture) || type == typeof(Texture2D)) r = new Texture2D();
+            else if (type == typeof(Texture)) r = new Texture();
             else if (type == typeof(AudioClip)) r = new AudioClip();
             else if (type == typeof(Material)) r = new Material();
-            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) r = ScriptableObject.CreateInstance(type);
+            else if (typeof(ScriptableObject).IsAssignableFrom(type) && !type.IsAbstract) r = (Object)Activator.CreateInstance(type, true);
             if (r == null) return null;
             if (string.IsNullOrEmpty(r.name)) r.name = Path.GetFileName(path);
             cache[key] = r;
@@ -136,22 +106,8 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex { get; internal set; }
-        public string name { get { return "scene" + buildIndex; } }
-        public bool isLoaded { get { return true; } }
-    }
-
-    public enum LoadSceneMode { Single, Additive }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() { return new Scene { buildIndex = EngineHost.currentScene }; }
-        public static void LoadScene(int sceneBuildIndex) { EngineHost.QueueScene(sceneBuildIndex); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return EngineHost.QueueScene(sceneBuildIndex); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(sceneBuildIndex); }
-        public static int sceneCountInBuildSettings { get { return EngineHost.SceneCount; } }
     }
 }
