@@ -454,6 +454,7 @@ public static partial class Scenes
         {
             GameObject row = Ui(name + "_" + i, missions.transform, typeof(Button), typeof(MissionController));
             MissionController item = row.GetComponent<MissionController>();
+            item.enabled = false; // unchecked in the scene: MissionsController enables it once its mission is set
             Txt(row.name + "_description", row.transform).gameObject.tag = "MissionDescription";
             Txt(row.name + "_counter", row.transform).gameObject.tag = "MissionCounter";
             Img(row.name + "_jauge", row.transform).gameObject.tag = "MissionJauge";
@@ -472,7 +473,7 @@ public static partial class Scenes
 
     static (ShopCustomizationController, ShopFreeCoinsController) Shop(Transform m, GameObject earning, MenuController mc)
     {
-        ShopController shop = Off(Ui("shop_panel", m, typeof(ShopController))).GetComponent<ShopController>();
+        ShopController shop = Ui("shop_panel", m, typeof(ShopController)).GetComponent<ShopController>();
         Transform s = shop.transform;
         shop.title = Txt("shop_txt_title", s);
         shop.arrowPrev = Btn("shop_btn_prev", s, shop.PreviousArrowClicked).GetComponent<Image>();

@@ -42,10 +42,7 @@ public class MissionsController : MonoBehaviour
         if (config.playerPrefsKeyMissionsLevel == 0)
             config.playerPrefsKeyMissionsLevel = 1;
 
-        MissionData[] missions = GetCurrentMissions();
-        SaveValues(missions, LoadValues());
-        for (int i = 0; i < items.Length; i++)
-            SetMission(items[i], missions[i]);
+        SaveValues(GetCurrentMissions(), LoadValues());
     }
 
     void OnEnable()
@@ -123,15 +120,8 @@ public class MissionsController : MonoBehaviour
 
     static void SetMission(MissionController item, MissionData mission)
     {
-        // Before the entry's own Awake its setter stops at the missing texts, but the mission is
-        // kept for the entry's first OnEnable.
-        try
-        {
-            item.Mission = mission;
-        }
-        catch (NullReferenceException)
-        {
-        }
+        item.Mission = mission;
+        item.enabled = true;
     }
 
     /// <summary>
@@ -240,21 +230,8 @@ public class MissionsController : MonoBehaviour
         SaveValues(GetCurrentMissions(), LoadValues());
         _missionsWin.Clear();
 
-        if (config.playerPrefsKeyCustomizationsUnlocked == null)
-            config.playerPrefsKeyCustomizationsUnlocked = new List<int> { 0 };
         int unlocked = config.playerPrefsKeyCustomizationsUnlocked.Count;
-        if (ShopCustomizationController.Instance != null)
-        {
-            ShopCustomizationController.Instance.CheckUnlockCustoByLevel();
-        }
-        else
-        {
-            foreach (CustomizationData custo in Constants.customizations)
-            {
-                if (custo.unlockData.type == UnlockCustoType.level && config.playerPrefsKeyMissionsLevel >= custo.unlockData.value && !config.playerPrefsKeyCustomizationsUnlocked.Contains(custo.id))
-                    config.playerPrefsKeyCustomizationsUnlocked.Add(custo.id);
-            }
-        }
+        ShopCustomizationController.Instance.CheckUnlockCustoByLevel();
         if (config.playerPrefsKeyCustomizationsUnlocked.Count > unlocked)
             EventManager.MenuNotif("ppKeyMenuShopNotif", true);
         if (config.playerPrefsKeyMissionsLevel == 5)

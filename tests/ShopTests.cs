@@ -124,6 +124,25 @@ public class ShopTests : Play
     }
 
     [Fact]
+    public void RewardsBookedBeforeTheStartArePaidOnceAtHome()
+    {
+        Do("wait 3");
+        (Config.playerPrefsKeyTwitterReward, Config.playerPrefsKeyYouTubeReward) = (100, 100);
+        Coins(120);
+        Do("quit");
+        Start();
+        Do("wait 1.5");
+        Assert.True(Active("anim_earningCoins"));
+        Assert.Equal(320, Config.playerPrefsKeyCoins);
+        Assert.Equal((-1, -1), (Config.playerPrefsKeyTwitterReward, Config.playerPrefsKeyYouTubeReward));
+        Do("quit");
+        Start();
+        Do("wait 3");
+        Assert.Equal(320, Config.playerPrefsKeyCoins);
+        Assert.DoesNotContain("Exception", Out.ToString());
+    }
+
+    [Fact]
     public void GiftPackageShowsClosesAndBuyingSavesPropsAndHat()
     {
         Do("wait 3", "click home_btn_shop", "wait 1", "click shop_component_coins/superpandaPackage", "wait 1");
