@@ -12,7 +12,7 @@ public static class EventManager
     /// </summary>
     public static void UpdateCoin(int value, bool updatePlayfab, UpdateCoinType type)
     {
-        PlayerInforConfig config = GameMain.Instance.config;
+        PlayerInforConfig config = Singleton<GameMain>.Instance.config;
         config.playerPrefsKeyCoins = Math.Max(0, config.playerPrefsKeyCoins + value);
         SingleTonNoMono<SaveDataManager>.Instance.Save(config);
         if (OnUpdateCoin != null)

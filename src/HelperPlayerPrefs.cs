@@ -31,7 +31,7 @@ public static class HelperPlayerPrefs
         if (field != null)
         {
             field.SetValue(target, value);
-            SingleTonNoMono<SaveDataManager>.Instance.Save(GameMain.Instance.config);
+            SingleTonNoMono<SaveDataManager>.Instance.Save(Singleton<GameMain>.Instance.config);
         }
         PlayerPrefs.SetInt(key, value);
     }
@@ -39,7 +39,7 @@ public static class HelperPlayerPrefs
     static FieldInfo Field(string key, out object target)
     {
         string name = key.Replace("ppKey", "");
-        target = GameMain.Instance.config;
+        target = Singleton<GameMain>.Instance.config;
         if (Array.IndexOf(_configKeys, name) >= 0)
         {
             return typeof(PlayerInforConfig).GetField("playerPrefsKey" + name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
@@ -49,11 +49,11 @@ public static class HelperPlayerPrefs
             int mode;
             if (name.StartsWith(modeKey) && int.TryParse(name.Substring(modeKey.Length), out mode))
             {
-                target = GameMain.Instance.GetBestRoundData(mode);
+                target = Singleton<GameMain>.Instance.GetBestRoundData(mode);
                 if (target == null)
                 {
                     target = new BestRoundData { RoundID = mode };
-                    GameMain.Instance.SetBestRoundData((BestRoundData)target);
+                    Singleton<GameMain>.Instance.SetBestRoundData((BestRoundData)target);
                 }
                 return typeof(BestRoundData).GetField(modeKey.Replace("Games", "Game"));
             }

@@ -18,7 +18,7 @@ public static class HelperTune
 
     static void Measure(string eventName)
     {
-        if (GameMain.Instance.config.playerPrefsKeyCoins < 500000)
+        if (Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < 500000)
         {
             Debug.Log("Tune event: " + eventName);
         }

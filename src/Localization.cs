@@ -42,7 +42,7 @@ public class Localization : Singleton<Localization>
     /// </summary>
     public static void Synchronize()
     {
-        PlayerInforConfig config = GameMain.Instance.config;
+        PlayerInforConfig config = Singleton<GameMain>.Instance.config;
         if (string.IsNullOrEmpty(config.playerPrefsKeyLanguage))
         {
             config.playerPrefsKeyLanguage = Constants.enableLanguages[0];

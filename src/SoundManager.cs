@@ -23,8 +23,8 @@ public class SoundManager : Singleton<SoundManager>
 
     void Start()
     {
-        SetMusicMute(GameMain.Instance.config.playerPrefsKeyMusic == 1);
-        SetSoundMute(GameMain.Instance.config.playerPrefsKeySound == 1);
+        SetMusicMute(Singleton<GameMain>.Instance.config.playerPrefsKeyMusic == 1);
+        SetSoundMute(Singleton<GameMain>.Instance.config.playerPrefsKeySound == 1);
         musicSource.clip = music;
         musicSource.loop = true;
         musicSource.volume = musicVolume;

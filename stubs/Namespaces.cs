@@ -1,14 +1,8 @@
-// Stand-in for namespaces the game only imports (DataStatistics, BrineVoGames): each holds one placeholder type.
+// Stand-in for namespaces the game only imports (DataStatistics, BrineVoGames).
 namespace DataStatistics
 {
-    internal class Placeholder
-    {
-    }
 }
 
 namespace BrineVoGames
 {
-    internal class Placeholder
-    {
-    }
 }

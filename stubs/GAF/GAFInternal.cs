@@ -72,8 +72,6 @@ namespace GAFInternal.Core
 
     public class GAFPair<A, B>
     {
-        public A first;
-        public B second;
     }
 
     // The canvas objects of one clip: built as children of the clip, fed the state of each frame.
@@ -171,7 +169,6 @@ namespace GAFInternal.Objects
 
     public interface IGAFBaseObject
     {
-        uint objectID { get; }
     }
 
     public interface IGAFCanvasObject

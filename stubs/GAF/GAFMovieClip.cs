@@ -8,16 +8,10 @@ using UnityEngine;
 
 namespace GAF
 {
-    internal class Placeholder
-    {
-    }
 }
 
 namespace GAF.Animation.Modifiers
 {
-    internal class Placeholder
-    {
-    }
 }
 
 namespace GAF.Objects

@@ -17,7 +17,6 @@ namespace UnityEngine
         public float angularVelocity { get; set; }
         public RigidbodyConstraints2D constraints { get; set; }
         public Vector2 velocity { get { return _velocity; } set { _velocity = value; if (value != Vector2.zero) sleeping = false; } }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
         public void Sleep() { sleeping = true; }
         public void WakeUp() { sleeping = false; }
         internal Vector2 v { get { return _velocity; } set { _velocity = value; } }
@@ -63,7 +62,6 @@ namespace UnityEngine
 
         internal static void Reset() { ignored.Clear(); contacts.Clear(); }
 
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2) { IgnoreCollision(collider1, collider2, true); }
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
         {
             var a = Tuple.Create(collider1, collider2);

@@ -18,10 +18,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+        Escape = 27, Space = 32
     }
 
     public static class Input
@@ -99,7 +96,6 @@ namespace UnityEngine
         public static bool HasKey(string key) { return D.ContainsKey(key); }
         public static void DeleteAll() { D.Clear(); Changed(); }
         public static void SetInt(string key, int value) { Set(key, (long)value); }
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { return D.TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue; }
     }
 

@@ -46,8 +46,6 @@ namespace UnityEngine
     public struct UIVertex
     {
         public Vector3 position;
-        public Vector3 normal;
-        public Color32 color;
     }
 
     public class CanvasRenderer : Component
@@ -57,14 +55,12 @@ namespace UnityEngine
         public Material GetMaterial() { return mat; }
         public void SetMaterial(Material material, Texture texture) { mat = material; }
         public void SetVertices(UIVertex[] vertices, int size) { this.vertices = (UIVertex[])vertices.Clone(); }
-        public Color color { get; set; } = Color.white;
         public bool cull { get; set; }
     }
 
     public class CanvasGroup : Behaviour
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
     }
 
     public class Canvas : Behaviour
@@ -84,8 +80,6 @@ namespace UnityEngine.UI
     {
         public virtual Color color { get; set; } = Color.white;
         public virtual Material material { get; set; }
-        public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public CanvasRenderer canvasRenderer { get { return GetComponent<CanvasRenderer>() ?? gameObject.AddComponent<CanvasRenderer>(); } }
     }
 
     public class Text : Graphic
@@ -93,7 +87,6 @@ namespace UnityEngine.UI
         [NonSerialized] TextGenerator gen;
         public virtual string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
-        public FontStyle fontStyle { get; set; }
         public bool resizeTextForBestFit { get; set; }
         public int resizeTextMaxSize { get; set; } = 40;
         public TextGenerator cachedTextGenerator { get { return gen != null && gen.owner == (object)this ? gen : (gen = new TextGenerator { owner = this }); } }
