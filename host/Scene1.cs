@@ -232,8 +232,8 @@ public static partial class Scenes
         gc.tutorial.description = Txt("game_tutorial_txt", gc.tutorial.transform);
         PopupMissions popup = Off(Ui("popup_missions", c, typeof(PopupMissions))).GetComponent<PopupMissions>();
         gc.popupMissions = popup.gameObject;
-        Btn("popup_missions_btn_play", popup.transform, popup.PlayClicked, "PLAY");
-        Btn("popup_missions_btn_skip", popup.transform, popup.SkipRoundsClicked, "SKIP");
+        Btn("popup_missions_btn_play", popup.transform, gc.PlayMissionsClicked, "PLAY");
+        Btn("popup_missions_btn_skip", popup.transform, gc.SkipRounds, "SKIP");
         popup.missionsController = Missions("popup_missions_list", popup.transform);
         gc.popupRevive = Ui("popup_revive", c);
         gc.reviveCostText = Txt("popup_revive_cost", gc.popupRevive.transform);

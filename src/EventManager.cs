@@ -5,6 +5,7 @@ public static class EventManager
     public static event Action<int, bool, UpdateCoinType> OnUpdateCoin;
     public static event Action<string, bool> OnMenuNotif;
     public static event Action<CustomizationData> OnClickCustomization;
+    public static event Action<MissionData> OnClickMission;
 
     /// <summary>
     /// Adds value (negative to spend) to the saved coins, never going below zero, saves, then tells
@@ -39,5 +40,9 @@ public static class EventManager
 
     public static void ClickMission(MissionData mission)
     {
+        if (OnClickMission != null)
+        {
+            OnClickMission(mission);
+        }
     }
 }

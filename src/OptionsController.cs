@@ -231,7 +231,7 @@ public class OptionsController : MonoBehaviour
 	{
 		// Wipes every saved preference, then seeds the coin balance with 10000.
 		PlayerPrefs.DeleteAll();
-		Singleton<GameMain>.Instance.config.playerPrefsKeyCoins = 10000;
+		EventManager.UpdateCoin(10000 - Singleton<GameMain>.Instance.config.playerPrefsKeyCoins, false, UpdateCoinType.game);
         
 	}
 }

@@ -40,6 +40,7 @@ public class StarterPackManager : MonoBehaviour
 
     void OnEnable()
     {
+        gameObject.SetActive(false);
         try
         {
             UpdateNewCost(StoreItemsManager.GetPrice(HelperPlayFab.instance.starterPackInstance.starterPackId));

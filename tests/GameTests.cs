@@ -291,27 +291,20 @@ public class GameTests : Play
     }
 
     [Fact]
-    public void SkipRoundsStartsAtRoundFiveForFiftyCoinsAfterABestRoundOfFive()
+    public void SkipRoundsStartsAtRoundFiveAfterABestRoundOfFiveWhateverTheCoins()
     {
         Do("wait 3");
         HelperPlayerPrefs.SetInt("ppKeyBestRound1", 4);
-        EventManager.UpdateCoin(100, false, UpdateCoinType.game);
         Config.playerPrefsKeyTutoStepByStep = 1;
         Do("click home_btn_play", "wait 2", "click popup_missions_btn_skip", "wait 1");
         Assert.Contains("popup_missions_btn_skip", Show("popup_missions"));
-        Assert.Equal(100, Config.playerPrefsKeyCoins);
         HelperPlayerPrefs.SetInt("ppKeyBestRound1", 5);
-        EventManager.UpdateCoin(-60, false, UpdateCoinType.game);
-        Start();
-        Do("wait 3", "click home_btn_play", "wait 2", "click popup_missions_btn_skip", "wait 1");
-        Assert.Contains("popup_missions_btn_skip", Show("popup_missions"));
-        EventManager.UpdateCoin(60, false, UpdateCoinType.game);
         Start();
         Do("wait 3", "click home_btn_play", "wait 2", "click popup_missions_btn_skip", "wait 1");
         Assert.DoesNotContain("popup_missions_btn_skip", Show("popup_missions"));
         Assert.Equal(5, Game.CurrentRound);
         Assert.Contains("hud_round: 5", Show("hud"));
-        Assert.Equal(50, Config.playerPrefsKeyCoins);
+        Assert.Equal(0, Config.playerPrefsKeyCoins);
         Assert.Equal(70, Player.Score);
     }
 

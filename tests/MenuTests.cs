@@ -146,7 +146,7 @@ public class MenuTests : Play
         Assert.Contains("CONTROLS : 1", Show("options_btn_controls"));
         Assert.Equal("bt-tuto-off", Sprite("options_btn_tuto"));
         Assert.Contains("VERSION : " + Application.version, Show("options_txt_version"));
-        Do("click options_btn_reset", "quit");
+        Do("quit");
         Start();
         Do("wait 3");
         Do("click home_btn_options");
@@ -154,7 +154,6 @@ public class MenuTests : Play
         Assert.Equal("bt-sound-off", Sprite("options_btn_sound"));
         Assert.Equal("bt-tuto-off", Sprite("options_btn_tuto"));
         Assert.True(SoundManager.Instance.musicSource.mute && SoundManager.Instance.soundSource.mute);
-        Assert.Contains("menu_coins_txt: 10,000", Show("menu_coins"));
         Assert.Equal((1, 1, 1, 1), (Config.playerPrefsKeyMusic, Config.playerPrefsKeySound, Config.playerPrefsKeyTutoStepByStep, Config.playerPrefsKeyControls));
 
         Image[] dots = EngineHost.AllObjects().First(g => g.name == "options_tuto_pagination").GetComponentsInChildren<Image>();
@@ -166,6 +165,19 @@ public class MenuTests : Play
         Do("drag options_tuto -5000", "wait 2");
         Assert.Equal("nav-selected", dots[5].sprite.name);
         Assert.Contains("options:tutoCompleted", string.Join("\n", EngineHost.Logs));
+    }
+
+    [Fact]
+    public void ResetSeedsTheCounterThatTheNextPurchaseSpendsFrom()
+    {
+        Do("wait 3", "click home_btn_options", "click options_btn_reset", "click options_btn_back", "wait 1");
+        Assert.Contains("menu_coins_txt: 10,000", Show("menu_coins"));
+        Do("click home_btn_shop", "wait 1", "click shop_item_customization(Clone) 1", "click back_btn_buynow", "wait 1");
+        Assert.Contains("menu_coins_txt: 9,950", Show("menu_coins"));
+        Do("quit");
+        Start();
+        Do("wait 3");
+        Assert.Equal(9950, Config.playerPrefsKeyCoins);
     }
 
     [Fact]

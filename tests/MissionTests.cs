@@ -88,4 +88,22 @@ public class MissionTests : Play
         Assert.Equal("1:2#2:4#3:10", Config.playerPrefsKeyMissionsValues);
         Assert.Equal(new[] { 3 }, GameController.Instance.missionsController.GetMissionsWinInTheGame());
     }
+
+    [Fact]
+    public void SkipCompletesAnUnfinishedMissionForTwoHundredCoins()
+    {
+        NewGame();
+        Assert.Contains("popup_missions_list_1_cost_value: 200", Show("popup_missions"));
+        EventManager.UpdateCoin(100, false, UpdateCoinType.game);
+        Do("click popup_missions_list_1", "wait 1");
+        Assert.Equal((100, "1:1#2:0#3:0"), (Config.playerPrefsKeyCoins, Config.playerPrefsKeyMissionsValues));
+        EventManager.UpdateCoin(150, false, UpdateCoinType.game);
+        Do("click popup_missions_list_1", "wait 1");
+        Assert.Equal(50, Config.playerPrefsKeyCoins);
+        Assert.DoesNotContain("popup_missions_list_1_cost", Show("popup_missions"));
+        Do("quit");
+        Start();
+        Do("wait 3");
+        Assert.Equal("1:1#2:5#3:0", Config.playerPrefsKeyMissionsValues);
+    }
 }

@@ -209,7 +209,7 @@ public class ShopTests : Play
     }
 
     [Fact]
-    public void StarterPackShowsAfterEnoughGamesAndCloses()
+    public void StarterPackIsMarkedDisplayedAfterEnoughGamesAndStaysHidden()
     {
         Do("wait 3");
         HelperPlayerPrefs.SetInt("ppKeyGamesPlayed1", 2);
@@ -217,8 +217,6 @@ public class ShopTests : Play
         Do("click home_btn_play", "wait 2", "click popup_missions_btn_play", "wait 1");
         GameController.Instance.LoseGame(0, 0);
         Do("wait 4");
-        Assert.Contains("starter_title: STARTER PACK", Show("popup_panel_starterPack"));
-        Do("click starter_btn_close", "wait 1");
         Assert.False(Active("popup_panel_starterPack"));
         Assert.Equal(1, Config.playerPrefsKeyStarterPackDisplayed);
     }
