@@ -1092,6 +1092,7 @@ public class GameController : GameSocleController
 		CancelInvoke("DisplaySupport");
 		CancelInvoke("StopFurryMode");
 		CancelInvoke("StopFeverMode");
+		CancelInvoke("DisableFeverBackground");
 		CancelInvoke("DynamicItem");
 		CancelInvoke("HideControls");
 
@@ -1494,7 +1495,7 @@ public class GameController : GameSocleController
 	/// </summary>
 	private void CancelFeverMode()
 	{
-		if (_isFeverMode)
+		if (!isModeEnded && !_isFurryMode)
 		{
 			_isFeverMode = false;
 			InitNextMode();

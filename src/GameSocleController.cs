@@ -27,6 +27,7 @@ public class GameSocleController : MonoBehaviour
 
     private MenuController _menu;
     private bool _isReviveOffered;
+    private bool _isGivenUp;
 
     public bool IsStarted
     {
@@ -81,6 +82,7 @@ public class GameSocleController : MonoBehaviour
         _score = 0;
         _coins = 0;
         _isReviveOffered = false;
+        _isGivenUp = false;
         GetUpgradesValues();
         missionsController.GetMissionsWinInTheGame().Clear();
         missionsController.CheckContinousMissions();
@@ -94,7 +96,7 @@ public class GameSocleController : MonoBehaviour
 
     /// <summary>
     /// A lost game first offers the revive once, if the player has the coins for it; otherwise, or
-    /// the second time, the game is over.
+    /// the second time, it is given up at once, so every game over passes through EndRevive(false).
     /// </summary>
     public virtual void EndGame(bool win)
     {
@@ -104,6 +106,10 @@ public class GameSocleController : MonoBehaviour
             _isReviveOffered = true;
             reviveCostText.text = reviveCost.ToString();
             popupRevive.SetActive(true);
+        }
+        else if (!_isGivenUp)
+        {
+            EndRevive(false);
         }
         else
         {
@@ -124,6 +130,7 @@ public class GameSocleController : MonoBehaviour
     protected virtual void EndRevive(bool revive)
     {
         popupRevive.SetActive(false);
+        _isGivenUp = !revive;
         if (revive)
         {
             EventManager.UpdateCoin(-reviveCost, true, UpdateCoinType.game);

@@ -218,6 +218,30 @@ public class GameTests : Play
     }
 
     [Fact]
+    public void DeathJustAfterAFeverEndsCreatesNothingAfterTheEnd()
+    {
+        Play();
+        Send(Game.prefabItemBonusFever, ItemType.BonusFever, true, 2);
+        Do("wait 5");
+        Die();
+        Assert.True(NoErrors());
+        Assert.Null(Object.FindObjectOfType<ItemController>());
+        Assert.False(SoundManager.Instance.bonusSource.isPlaying || Game.modeBackground.activeSelf);
+    }
+
+    [Fact]
+    public void QuitDuringAThunderStrikeThrowsNothing()
+    {
+        Start(9);
+        Play();
+        Game.randWStart = 1;
+        Game.randWEnd = 60;
+        Assert.True(Until(() => Object.FindObjectOfType<ThunderAnimController>() != null, 15));
+        Do("quit");
+        Assert.True(NoErrors());
+    }
+
+    [Fact]
     public void WorldBackdropParallaxAndWeather()
     {
         Start(5);
@@ -234,6 +258,22 @@ public class GameTests : Play
         Assert.True(Until(() => GameObject.Find("snow_env(Clone)") != null, 3));
         Assert.True(Until(() => GameObject.Find("snow_env(Clone)") == null, 20));
         Assert.True(Game.GameDuration > Game.randWEnd);
+    }
+
+    [Fact]
+    public void GameOverWithoutReviveOfferReplaysOnTheNewWorldWithoutTheOldWeather()
+    {
+        Start(5);
+        Play();
+        Game.randWStart = 1;
+        Game.randWEnd = 60;
+        Assert.True(Until(() => GameObject.Find("snow_env(Clone)") != null, 3));
+        Die();
+        Do("click end_btn_replay", "wait 4");
+        BackgroundController background = Object.FindObjectOfType<BackgroundController>();
+        Assert.Equal(1, Game.randLevel);
+        Assert.Equal("background-00", background.background0.GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Null(GameObject.Find("snow_env(Clone)"));
     }
 
     [Fact]

@@ -98,6 +98,7 @@ namespace UnityEngine
                 if (!mb.destroyed) Send(mb, "OnApplicationQuit");
             quitting = false;
             if (quitCancelled) { quitCancelled = false; return; }
+            foreach (var g in objects.Where(g => g.transform.parentT == null && !g.prefab && g.activeInHierarchy).ToList()) Deactivate(g);
             foreach (var g in objects.Where(g => g.transform.parentT == null && !g.prefab).ToList()) DestroyNow(g);
             PlayerPrefs.Flush();
             HasQuit = true;
