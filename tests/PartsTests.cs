@@ -71,8 +71,9 @@ public class PartsTests : Play
         Do("wait 1", "click hud_btn_pause", "wait 1", "click pause_btn_home", "wait 1", "click popup_quit_btn_yes", "wait 2");
         Assert.Equal("progression:Start:round:round1::0", GameAnalytics.Events.First());
         Assert.Contains("design:pause:homeClicked:confirm", GameAnalytics.Events);
+        int opened = EngineHost.Logs.Count(l => l == "Tune event: open_shop");
         Do("click menu_coins", "wait 1");
-        Assert.Contains("Tune event: open_shop", EngineHost.Logs);
+        Assert.Equal(opened + 1, EngineHost.Logs.Count(l => l == "Tune event: open_shop"));
     }
 
     [Fact]
