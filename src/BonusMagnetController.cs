@@ -63,7 +63,7 @@ public class BonusMagnetController : MonoBehaviour
 
         // This breaks the bonus even with time left when other code has already cleared the
         // player's magnet flag.
-        if (!_player.isUsingMagnet) Break();
+        if (!_player.isUsingMagnet && isMagnet) Break();
     }
 
     void OnDestroy() {
@@ -92,6 +92,7 @@ public class BonusMagnetController : MonoBehaviour
 
 
     public void Break() {
+        isMagnet = false;
         _clip.setSequence("broken", true);
     }
 

@@ -82,7 +82,7 @@ public class CharacterSkinController : MonoBehaviour
 		{
 			if (isResizingFinish)
 			{
-				_hat2.rotation = new Quaternion(0, 0, 0, 0);
+				_hat2.rotation = Quaternion.identity;
 				_hat2.localScale = new Vector3(100, 100, 0);
 				isResizingFinish = false;
 			}
@@ -105,7 +105,7 @@ public class CharacterSkinController : MonoBehaviour
 		_hat1 = Instantiate(prefabSkin[_currentSkinId]);
 		_hat1.SetParent(_hat1Placeholder);
 		_hat1.localPosition = new Vector3(0, 0, 0);
-		_hat1.localRotation = new Quaternion(0, 0, 0, 0);
+		_hat1.localRotation = Quaternion.identity;
 		_hat1.gameObject.SetActive(true);
 
 		_hat2Placeholder.GetComponent<GAF.Objects.GAFObject>().cachedRenderer.enabled = false;

@@ -63,6 +63,11 @@ public class CoinsCounterController : MonoBehaviour
         _isInitialized = true;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.OnUpdateCoin -= AddCoins;
+    }
+
     // Update is called once per frame
     private void Update()
     {

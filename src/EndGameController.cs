@@ -176,6 +176,7 @@ public class EndGameController : MonoBehaviour
 
 	void OnDestroy ()
 	{
+		EventManager.OnMenuNotif -= this.UpdateShopNotif;
 	}
 
 	public void ReplayClicked ()

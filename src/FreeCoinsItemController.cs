@@ -68,8 +68,8 @@ public class FreeCoinsItemController : MonoBehaviour
 	#region GameObject.OnEnable/OnDisable
 
 	/// <summary>
-	/// Skipped when _datas is still null, since UpdateTexts and AddListeners read it before
-	/// InitWithDatas has run.
+	/// Runs before InitWithDatas on a new tile; FreeCoinsData is a struct, so UpdateTexts and
+	/// AddListeners then read its defaults, and InitWithDatas sets the texts again.
 	/// </summary>
 	void OnEnable()
 	{
@@ -216,6 +216,7 @@ public class FreeCoinsItemController : MonoBehaviour
     /// </summary>
     IEnumerator OpenFacebookPage()
     {
+		_leftApp = false;
 		Application.OpenURL ("fb://page/000000000000000");
 
         // If the app opens, the game pauses before this wait ends and _leftApp is set.

@@ -443,7 +443,7 @@ public class GameController : GameSocleController
 
 		if (_isStarted && !_isEnded && !_isPaused)
 		{
-			if (Input.GetKeyDown(KeyCode.Space))
+			if (DebugHelper.isDebug && Input.GetKeyDown(KeyCode.Space))
 			{
 				PlayerPrefs.DeleteAll();
 			}
@@ -2047,11 +2047,9 @@ public class GameController : GameSocleController
 	/// </summary>
 	private void DynamicItem()
 	{
-		// next round reached
-		if (_player.Score >= _roundData.Value.maxScore)
+		// next round reached; round 21, the last, is never completed
+		if (_currentRound < 21 && _player.Score >= _roundData.Value.maxScore)
 		{
-			// At the last round no round animation plays, so _isNextRoundPlaying stays false and
-			// spawning continues in this same call.
 			if (_currentRound < 21)
 			{
 				NextRoundAnim();
@@ -2069,8 +2067,7 @@ public class GameController : GameSocleController
 			HelperGameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, "round", "round" + _currentRound, string.Empty, (int)(_gameDuration - _lastGameDuration));
 			_lastGameDuration = _gameDuration;
 
-			// Round 21 is the ceiling; past it the same round data keeps being reused, so the
-			// round-complete events repeat for round 21.
+			// Round 21 is the ceiling.
 			if (++_currentRound > 21)
 				_currentRound = 21;
 

@@ -60,7 +60,7 @@ public class GameLoader : MonoBehaviour {
             isConfigPlayFabLoaded = true;
         }
 
-        while (!isBillingLoaded && !isConfigPlayFabLoaded){
+        while (!isBillingLoaded || !isConfigPlayFabLoaded){
             yield return new WaitForEndOfFrame();
         }
 

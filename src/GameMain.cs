@@ -303,6 +303,7 @@ public class GameMain : Singleton<GameMain>
         if (config.propList == null)
         {
             config.propList = new List<PropItem>();
+            config.propList.Add(new PropItem() { propID = itemID, propCount = itemCount });
 
             if(itemID == 20001)
             {

@@ -78,7 +78,7 @@ public class GlobalTools {
     /// Walks from self up through each parent and returns the first T found. If the root is reached
     /// without a match, it returns the default.
     /// </summary>
-    public static T FindUp<T>(Transform self)
+    public static T FindUp<T>(Transform self) where T : Component
     {
         T tf = self.GetComponent<T>();
         if (tf != null)

@@ -59,7 +59,7 @@ public class HelperFPS : MonoBehaviour {
         timeleft -= Time.deltaTime; 
         // Adds the frame rate of this frame scaled by timeScale. For example, at deltaTime 0.02
         // and timeScale 1 it adds 50, and while paused with timeScale 0 it adds 0.
-        accum += Time.timeScale/Time.deltaTime; 
+        accum += Time.deltaTime > 0 ? Time.timeScale/Time.deltaTime : 0; 
 		++frames;
 
 		// Interval ended - update GUI text and start new interval 

@@ -280,10 +280,6 @@ public class ItemController : MonoBehaviour
                 // A dead character neither collects items nor triggers collisions.
                 if (characterController.IsDead == false)
                 {
-                    // Collect marks the item collected and starts its animation before the stomp
-                    // checks below run.
-                    Collect(playerController);
-
                     // Same falling-from-above test as the hitbox rule in Update. A stomp is
                     // reported as an attack from the top, and the method returns before the normal
                     // Collision call.
@@ -318,6 +314,9 @@ public class ItemController : MonoBehaviour
                             }
                         }
                     }
+
+                    // Any other touch is collected here; a stomp above was broken by Break instead.
+                    Collect(playerController);
 
                     // PandaBad keeps moving after contact. Every other item stops where it was
                     // touched.

@@ -51,8 +51,8 @@ public class Pagination : MonoBehaviour
 		Sprite sprite = null;
 
 		// Only the old dot is reset; an out-of-range id still becomes current but highlights
-		// nothing.
-		if (_currentSelected >= 0)
+		// nothing, and is skipped here on the next Select.
+		if (_currentSelected >= 0 && _currentSelected < _nav.Length)
 		{
 			HelperAtlas.instance.AllSprites.TryGetValue("nav-default", out sprite);
 			_nav[_currentSelected].sprite = sprite;

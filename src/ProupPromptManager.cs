@@ -10,6 +10,7 @@ public class ProupPromptManager : MonoBehaviour
     private Button buy;
     private Button close;
     private Text buytxt;
+    private string buyLabel;
     private Package pack;
     private int one = 0;
     private int two = 0;
@@ -36,6 +37,7 @@ public class ProupPromptManager : MonoBehaviour
         promptMessage=GlobalTools.FindChild<Text>(transform,"back_txt_message");
         buy=GlobalTools.FindChild<Button>(transform,"back_btn_buynow");
         buytxt = buy.GetComponentInChildren<Text>();
+        buyLabel = buytxt.text;
         close=GlobalTools.FindChild<Button>(transform,"back_btn_later");
     }
 
@@ -74,6 +76,10 @@ public class ProupPromptManager : MonoBehaviour
             {
                 buytxt.text = "是的";
             }   
+            else
+            {
+                buytxt.text = buyLabel;
+            }
         }
     }
 

@@ -84,6 +84,9 @@ public class ResourcesManager : MonoBehaviour {
         }
         if (!_gameController.isEnvironnementController)
         {
+            CancelInvoke("Load1");
+            CancelInvoke("Load2");
+            CancelInvoke("Load3");
             Invoke("Unload1", 0.1f);
             Invoke("Unload2", 0.2f);
             Invoke("Unload3", 0.3f);

@@ -73,15 +73,15 @@ public class SaveDataManager : SingleTonNoMono<SaveDataManager>
         }
 
 
-        // Lines are joined without separators, so newlines inside the JSON text are dropped before
-        // parsing.
-        type = JsonConvert.DeserializeObject<T>(output);
-
         if (read != null)
         {
             read.Close();
             read.Dispose();
         }
+
+        // Lines are joined without separators, so newlines inside the JSON text are dropped before
+        // parsing.
+        type = JsonConvert.DeserializeObject<T>(output);
 
         return type;
 

@@ -51,6 +51,11 @@ public class StoreItemsManager : MonoBehaviour
         GameMain.DisappearIcon += GameMain_DisappearIcon;
     }
 
+    void OnDestroy()
+    {
+        GameMain.DisappearIcon -= GameMain_DisappearIcon;
+    }
+
     void GameMain_DisappearIcon(bool obj)
     {
         
@@ -65,7 +70,8 @@ public class StoreItemsManager : MonoBehaviour
                 gameObject.SetActive(true);
             }
         }
-        gameObject.SetActive(true);
+        else
+            gameObject.SetActive(true);
     }
 
     public void InitStore(int nbOfProducts)

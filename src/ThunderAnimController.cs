@@ -33,6 +33,7 @@ public class ThunderAnimController : MonoBehaviour
         SoundManager.Instance.thunderSource.enabled = true;
 
         _mCamera = GameObject.Find("Main Camera").GetComponent<Camera>();
+        _originalCameraPos = _mCamera.transform.localPosition;
 
         GetComponent<GUITexture>().enabled = true;
         _isFlashing = true;
@@ -114,15 +115,19 @@ public class ThunderAnimController : MonoBehaviour
         if (_timerShake > 0)
         {
             // Each frame picks new x and y offsets within plus or minus 30, since insideUnitSphere
-            // components lie between -1 and 1, and pins z at -500.
+            // components lie between -1 and 1, and pins z at -500. When the second is over, the
+            // camera goes back to where the strike found it.
             _mCamera.transform.localPosition = new Vector3(Random.insideUnitSphere.x * _shakeAmount, Random.insideUnitSphere.y * _shakeAmount, -500);
             _timerShake -= Time.deltaTime;
+            if (_timerShake <= 0)
+                _mCamera.transform.localPosition = _originalCameraPos;
         }
     }
 
     void OnDisable()
     {
         SoundManager.Instance.thunderSource.enabled = false;
+        _clip.on_stop_play -= StopPlayAnim;
     }
 
     void StopPlayAnim(GAFInternal.Core.IGAFMovieClip clip)

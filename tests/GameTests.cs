@@ -143,6 +143,8 @@ public class GameTests : Play
         Assert.True(Player.posY < jump);
         Do("wait 0.5");
         Assert.Equal(-651f, Player.posY);
+        Do("key Space", "wait 0.1");
+        Assert.True(PlayerPrefs.HasKey("totalGames"));
     }
 
     [Fact]
@@ -215,6 +217,10 @@ public class GameTests : Play
         Assert.True(Game._isFurryMode);
         Assert.True(Until(() => !Game._isFurryMode, 7));
         Assert.True(NoErrors());
+        Send(Game.prefabItemBonusMagnet, ItemType.BonusMagnet, true, 2);
+        Do("wait 1.5");
+        Die();
+        Assert.Null(Object.FindObjectOfType<BonusMagnetController>());
     }
 
     [Fact]

@@ -158,6 +158,12 @@ public class PartsTests : Play
         Assert.False(objects[1].GetComponent<CanvasRenderer>().cull);
         Assert.True(objects[1].transform.localPosition.z < objects[0].transform.localPosition.z);
         Assert.Equal(objects[0].currentState.localPosition.x / 100f, objects[0].transform.localPosition.x, 3);
+        GAFMovieClip tint = new GameObject("round_tint").AddComponent<GAFMovieClip>();
+        tint.transform.SetParent(round.transform);
+        tint.setTimeline(1);
+        tint.addCanvasObject(1, "tint", ObjectBehaviourType.Colored);
+        tint.reload();
+        Assert.Equal("GAFCanvasObjectImpl", tint.GetComponentInChildren<GAFCanvasObjectInternal>().impl.GetType().Name);
         Do("wait 1.5");
         Assert.False(round.activeSelf);
     }

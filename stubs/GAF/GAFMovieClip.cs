@@ -157,11 +157,10 @@ namespace GAF.Core
             pushState(false);
         }
 
-        // Asking again for the sequence already playing lets it go on (BonusMagnetController asks every frame).
         public void setSequence(string sequenceName, bool playImmediately)
         {
             int i = Seqs.FindIndex(s => s.name == sequenceName);
-            if (i < 0 || (i == p.sequence && p.playing))
+            if (i < 0)
                 return;
             p.sequence = i;
             p.playing = playImmediately;

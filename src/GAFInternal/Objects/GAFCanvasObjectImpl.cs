@@ -276,13 +276,13 @@ namespace GAFInternal.Objects
 		{
 			GAFCanvasObjectImpl result = null;
 
-			// Without a Pro license or a version string starting with "5", Colored objects fall
-			// back to the plain implementation.
+			// Colored objects use the plain implementation on both branches.
 			if(Application.HasProLicense() || Application.unityVersion.StartsWith("5"))
 			{
 				switch(_Data.behaviourType)
 				{
 					case ObjectBehaviourType.Simple:
+					case ObjectBehaviourType.Colored:
 						result = new GAFCanvasObjectImpl(_Object, _Manager, _Data);
 						break;
 
