@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Job 22 (missions) through the host's scenes, then the rules the missions list rests on.
+// The missions through the host's scenes, then the rules the missions list rests on.
 public class MissionTests : Play
 {
     void NewGame(string values = null, int group = 0)
