@@ -72,7 +72,7 @@ public class GameController : GameSocleController
 	private bool _isTutorial;
 	private bool _isFirstLaunch;
 	private int _numSessionGame;
-	private float next = 1.0f;
+	private float _nextMissionSecond = 1.0f;
 	public bool _isFeverMode;
 	public bool _isFurryMode;
 	private float _delayItemMode;
@@ -351,7 +351,7 @@ public class GameController : GameSocleController
 	}
 	private void Start()
 	{
-		GameMain.DisappearIcon += new Action<bool>(GameMain_DisappearIcon);
+		GameMain.DisappearIcon += GameMain_DisappearIcon;
 		btnsuperpandaPackage.onClick.AddListener(() =>
 		{
 
@@ -449,27 +449,27 @@ public class GameController : GameSocleController
 			}
 
 			// Mission "Play 1000 seconds": record a second
-			var value = missionsController.GetMissionValueByID(29);
-			if (value != null)
+			var playSecondsMission = missionsController.GetMissionByTypeID(29);
+			if (playSecondsMission != null)
 			{
-				// Both mission counters share "next", so only one of them gets the tick in a
-				// second when both are active.
-				if (Time.time >= next)
+				// Both mission counters share _nextMissionSecond, so only one of them gets the tick
+				// in a second when both are active.
+				if (Time.time >= _nextMissionSecond)
 				{
 					// Next tick at the next whole second of game time; Time.time stops while
 					// timeScale is 0, so pauses are not counted.
-					next = Mathf.FloorToInt(Time.time) + 1;
+					_nextMissionSecond = Mathf.FloorToInt(Time.time) + 1;
 					UpdateMissionBySecond(29);
 				}
 			}
 
 			// Mission 34: record a second
-			var value2 = missionsController.GetMissionValueByID(34);
-			if (value2 != null)
+			var playSecondsInGameMission = missionsController.GetMissionByTypeID(34);
+			if (playSecondsInGameMission != null)
 			{
-				if (Time.time >= next)
+				if (Time.time >= _nextMissionSecond)
 				{
-					next = Mathf.FloorToInt(Time.time) + 1;
+					_nextMissionSecond = Mathf.FloorToInt(Time.time) + 1;
 					UpdateMissionBySecond(34);
 				}
 			}
@@ -525,9 +525,9 @@ public class GameController : GameSocleController
 			AddValueForMission(id, 1);
 		else
 		{
-			// Once the mission is complete "next" goes back to 1, so the check runs again on every
-			// frame but adds nothing.
-			next = 1.0f;
+			// Once the mission is complete _nextMissionSecond goes back to 1, so the check runs
+			// again on every frame but adds nothing.
+			_nextMissionSecond = 1.0f;
 		}
 	}
 
@@ -930,40 +930,40 @@ public class GameController : GameSocleController
 	{
 		base.GetUpgradesValues();
 
-		var val1 = UpgradeItemController.GetValueById(1);
-		if (val1 != null)
+		var feverUpgrade = UpgradeItemController.GetValueById(1);
+		if (feverUpgrade != null)
 		{
-			_feverModeDuration = val1.Value;
+			_feverModeDuration = feverUpgrade.Value;
 		}
 
-		var val2 = UpgradeItemController.GetValueById(2);
-		if (val2 != null)
+		var furyUpgrade = UpgradeItemController.GetValueById(2);
+		if (furyUpgrade != null)
 		{
-			_furryModeDuration = val2.Value;
+			_furryModeDuration = furyUpgrade.Value;
 		}
 
-		var val3 = UpgradeItemController.GetValueById(3); ;
-		if (val3 != null)
+		var diamondUpgrade = UpgradeItemController.GetValueById(3); ;
+		if (diamondUpgrade != null)
 		{
-			_diamondPointValue = val3.Value;
+			_diamondPointValue = diamondUpgrade.Value;
 		}
 
-		var val4 = UpgradeItemController.GetValueById(4); ;
-		if (val4 != null)
+		var hideSupportUpgrade = UpgradeItemController.GetValueById(4); ;
+		if (hideSupportUpgrade != null)
 		{
-			_hideSupportDuration = val4.Value;
+			_hideSupportDuration = hideSupportUpgrade.Value;
 		}
 
-		var val5 = UpgradeItemController.GetValueById(5);
-		if (val5 != null)
+		var magnetUpgrade = UpgradeItemController.GetValueById(5);
+		if (magnetUpgrade != null)
 		{
-			_magnetDuration = val5.Value;
+			_magnetDuration = magnetUpgrade.Value;
 		}
 
-		var val6 = UpgradeItemController.GetValueById(6);
-		if (val6 != null)
+		var coinValueUpgrade = UpgradeItemController.GetValueById(6);
+		if (coinValueUpgrade != null)
 		{
-			_changeCoinValueDuration = val6.Value;
+			_changeCoinValueDuration = coinValueUpgrade.Value;
 			// small fix for shake change 
 			if (_changeCoinValueDuration < 0)
 				_changeCoinValueDuration = 999999f;
@@ -1053,7 +1053,7 @@ public class GameController : GameSocleController
 		string gameModeName = Constants.gameModes[Singleton<GameMain>.Instance.config.playerPrefsKeyCurrentGameModeID - 1].modeName;
 
 		// GAME ANALYTICS
-		HelperGameAnalytics.NewDesignEvent("game:endGame:" + gameModeName + ":gameRound:round" + _currentRound, (float)_currentRound);
+		HelperGameAnalytics.NewDesignEvent("game:endGame:" + gameModeName + ":gameRound:round" + _currentRound, _currentRound);
 		// The duration reported is the time spent in this round only.
 		HelperGameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Fail, "round", "round" + _currentRound, string.Empty, (int)(_gameDuration - _lastGameDuration));
 
@@ -1655,22 +1655,22 @@ public class GameController : GameSocleController
 		var fury = UpgradeItemController.GetValueById(2);
 		var isFury = fury != null && fury.Value > 0;
 
-		int rand = -1;
+		int chosenMode = -1;
 		_randModeDelay = _spawnerModeSeconds[UnityEngine.Random.Range(0, _spawnerModeSeconds.Length)];
 		if (isFever && isFury)
-			rand = UnityEngine.Random.Range(0, 2);//0-1
+			chosenMode = UnityEngine.Random.Range(0, 2);//0-1
 		else if (isFever)
-			rand = 0;
+			chosenMode = 0;
 		else if (isFury)
-			rand = 1;
+			chosenMode = 1;
 
-		if (rand != -1)
+		if (chosenMode != -1)
 		{
 			// No mode item while another mode runs or the game is paused; the schedule still
 			// continues.
 			if (isModeEnded && !_isPaused)
 			{
-				if (rand == 0)
+				if (chosenMode == 0)
 				{
 					if (_roundData.Value.canGetFever)
 					{
@@ -2319,18 +2319,18 @@ public class GameController : GameSocleController
 		if (config.ContainsKey("ROUND_" + roundID))
 		{
 			var data = config["ROUND_" + roundID];
-			var stuff = data.Split('|');//按 ' | ' 分割开
-			int _roundID = int.Parse(stuff[0]);//回合id
-			int _maxScore = int.Parse(stuff[1]);//最大分数
-			int _canRemoveSupport = int.Parse(stuff[2]);
-			var _getModes = stuff[3].Split(';');
-			var _bonusAndProba = stuff[4].Split(';');
-			var _percentItemList = stuff[5].Split(';');
-			var _createItemSpeeds = stuff[6].Split(';');
-			var _spawnerModeDelay = stuff[7].Split(';');
-			var _spawnerModeDelta = stuff[8].Split(';');//delta
-			var _linesSpawnerItem = stuff[9].Split(';');
-			var _colsSpawnerItem = stuff[10].Split(';');
+			var fields = data.Split('|');//按 ' | ' 分割开
+			int _roundID = int.Parse(fields[0]);//回合id
+			int _maxScore = int.Parse(fields[1]);//最大分数
+			int _canRemoveSupport = int.Parse(fields[2]);
+			var _getModes = fields[3].Split(';');
+			var _bonusAndProba = fields[4].Split(';');
+			var _percentItemList = fields[5].Split(';');
+			var _createItemSpeeds = fields[6].Split(';');
+			var _spawnerModeDelay = fields[7].Split(';');
+			var _spawnerModeDelta = fields[8].Split(';');//delta
+			var _linesSpawnerItem = fields[9].Split(';');
+			var _colsSpawnerItem = fields[10].Split(';');
 
 			return new RoundData()
 			{
@@ -2471,8 +2471,8 @@ public class GameController : GameSocleController
 	/// </summary>
 	private IEnumerator PopRound(float time, int step)
 	{
-		GameObject o = hudRound.gameObject;
-		Vector3 originalScale = o.transform.localScale;
+		GameObject roundObject = hudRound.gameObject;
+		Vector3 originalScale = roundObject.transform.localScale;
 		Vector3 targetScale = step == 1 ? new Vector3(3, 3, 1) : new Vector3(1, 1, 1);
 
 		Quaternion originalRotation = step == 1 ? Quaternion.Euler(0, 0, 0) : Quaternion.Euler(0, 0, 0);
@@ -2488,10 +2488,10 @@ public class GameController : GameSocleController
 		{
 			time -= Time.deltaTime;
 
-			// time/originalTime goes from 1 to 0, so the lerp moves from the original values
-			// toward the target.
-			o.transform.localScale = Vector3.Lerp(targetScale, originalScale, time / originalTime);
-			o.transform.localRotation = Quaternion.Lerp(originalRotation, targetRotation, time / originalTime);
+			// time/originalTime goes from 1 to 0, so scale and colour move from the original
+			// values toward the target, and the rotation from targetRotation back to originalRotation.
+			roundObject.transform.localScale = Vector3.Lerp(targetScale, originalScale, time / originalTime);
+			roundObject.transform.localRotation = Quaternion.Lerp(originalRotation, targetRotation, time / originalTime);
 			roundTxt.color = Color.Lerp(targetColor, originalColor, time / originalTime);
 			yield return null;
 		}

@@ -127,14 +127,14 @@ public class MissionsController : MonoBehaviour
     /// <summary>
     /// The current mission of that type, or null when no current mission counts it.
     /// </summary>
-    public MissionData GetMissionValueByID(int missionTypeId)
+    public MissionData GetMissionByTypeID(int missionTypeId)
     {
         return Array.Find(GetCurrentMissions(), m => m.missionTypeID == missionTypeId);
     }
 
     public bool IsMissionCompletedById(int missionTypeId)
     {
-        MissionData mission = GetMissionValueByID(missionTypeId);
+        MissionData mission = GetMissionByTypeID(missionTypeId);
         return mission != null && GetValue(LoadValues(), mission) >= mission.missionValue;
     }
 
