@@ -113,12 +113,12 @@ public class BackgroundController : MonoBehaviour
     /// remaining gap closed each frame, so the fade slows as it nears its target and never quite
     /// reaches it. At 60 fps: 1.5 / 60 = 0.025 of the gap per frame.
     /// </summary>
-    private float _timerLerpWeather = 1.5f;
+    private float _lerpRateWeather = 1.5f;
     /// <summary>
     /// Slower rate used by ResetFadeBackgroundColor: 0.65 / 60 ≈ 0.011 of the gap per frame at 60
     /// fps.
     /// </summary>
-    private float _timerLerpBack = 0.65f;
+    private float _lerpRateBack = 0.65f;
 
     MenuController _menu;
     /// <summary>
@@ -287,59 +287,59 @@ public class BackgroundController : MonoBehaviour
         }
 
         // Height above the starting point drives all the parallax below. Deeper layers use larger
-        // divisors and so move less: at input 1600, background2 shifts 1600 / 18 ≈ 89 and the
+        // divisors and so move less: at height 1600, background2 shifts 1600 / 18 ≈ 89 and the
         // foreground shifts 160.
-        float input = character.transform.position.y - _characterInitY;
+        float height = character.transform.position.y - _characterInitY;
 
         // Holds the layers and cameras still on the menu whatever the character does there.
         if (_menu.IsHome)
         {
-            input = 0f;
+            height = 0f;
         }
         
         // Only while airborne and at or above the start height. The layer Y bases (-200, -250,
         // -1000, -580, -915, -475) are scene rest positions. They take effect on the first jump,
         // not at start-up.
-        if (input >= 0f && !character.GetComponent<CharacterAnimController>().IsGrounded)
+        if (height >= 0f && !character.GetComponent<CharacterAnimController>().IsGrounded)
         {
-            background1_1.transform.position = new Vector3(background1_1.transform.position.x, -200 - (input / 20), background1_1.transform.position.z);
-            background1_2.transform.position = new Vector3(background1_2.transform.position.x, -250 - (input / 20), background1_2.transform.position.z);
+            background1_1.transform.position = new Vector3(background1_1.transform.position.x, -200 - (height / 20), background1_1.transform.position.z);
+            background1_2.transform.position = new Vector3(background1_2.transform.position.x, -250 - (height / 20), background1_2.transform.position.z);
 
-            background2.transform.position = new Vector3(background2.transform.position.x, -1000 - (input / 18), background2.transform.position.z);
-            background3.transform.position = new Vector3(background3.transform.position.x, -580 - (input / 16), background3.transform.position.z);
+            background2.transform.position = new Vector3(background2.transform.position.x, -1000 - (height / 18), background2.transform.position.z);
+            background3.transform.position = new Vector3(background3.transform.position.x, -580 - (height / 16), background3.transform.position.z);
 
-            backgroundIsland41.transform.position = new Vector3(backgroundIsland41.transform.position.x, _island41InitY - (input / 14), backgroundIsland41.transform.position.z);
-            backgroundIsland42.transform.position = new Vector3(backgroundIsland42.transform.position.x, _island42InitY - (input / 14), backgroundIsland42.transform.position.z);
-            backgroundIsland51.transform.position = new Vector3(backgroundIsland51.transform.position.x, _island51InitY - (input / 12), backgroundIsland51.transform.position.z);
-            backgroundIsland52.transform.position = new Vector3(backgroundIsland52.transform.position.x, _island52InitY - (input / 12), backgroundIsland52.transform.position.z);
+            backgroundIsland41.transform.position = new Vector3(backgroundIsland41.transform.position.x, _island41InitY - (height / 14), backgroundIsland41.transform.position.z);
+            backgroundIsland42.transform.position = new Vector3(backgroundIsland42.transform.position.x, _island42InitY - (height / 14), backgroundIsland42.transform.position.z);
+            backgroundIsland51.transform.position = new Vector3(backgroundIsland51.transform.position.x, _island51InitY - (height / 12), backgroundIsland51.transform.position.z);
+            backgroundIsland52.transform.position = new Vector3(backgroundIsland52.transform.position.x, _island52InitY - (height / 12), backgroundIsland52.transform.position.z);
 
-            foreground1_1.transform.position = new Vector3(foreground1_1.transform.position.x, -915 - (input / 10), foreground1_1.transform.position.z);
-            foreground1_2.transform.position = new Vector3(foreground1_2.transform.position.x, -915 - (input / 10), foreground1_2.transform.position.z);
+            foreground1_1.transform.position = new Vector3(foreground1_1.transform.position.x, -915 - (height / 10), foreground1_1.transform.position.z);
+            foreground1_2.transform.position = new Vector3(foreground1_2.transform.position.x, -915 - (height / 10), foreground1_2.transform.position.z);
 
-            foreground0.transform.position = new Vector3(foreground0.transform.position.x, -475 - (input / 10), foreground0.transform.position.z); // FrontGroundClosest
+            foreground0.transform.position = new Vector3(foreground0.transform.position.x, -475 - (height / 10), foreground0.transform.position.z); // FrontGroundClosest
 
-            // Shadow shrinks as the character rises: at input 0 the scale is 80, at 1000 it is 40,
+            // Shadow shrinks as the character rises: at height 0 the scale is 80, at 1000 it is 40,
             // and at 2000 it is 0. Beyond 2000 the scale turns negative.
-            shadow.transform.localScale = new Vector3((2000f - input) * 0.04f, (2000f - input) * 0.04f, 0);
-            shadow.transform.position = new Vector3(shadow.transform.position.x, _shadowInitY - (input / 10), shadow.transform.position.z);
+            shadow.transform.localScale = new Vector3((2000f - height) * 0.04f, (2000f - height) * 0.04f, 0);
+            shadow.transform.position = new Vector3(shadow.transform.position.x, _shadowInitY - (height / 10), shadow.transform.position.z);
 
             for(int i= 0; i<socles.Length; i++){
-                socles[i].transform.position = new Vector3(socles[i].transform.position.x, _socleInitY - (input / 10), socles[i].transform.position.z);
+                socles[i].transform.position = new Vector3(socles[i].transform.position.x, _socleInitY - (height / 10), socles[i].transform.position.z);
             }
 
-            // Zooms out as the character climbs so it stays in view: at input 500 the size is 1130
+            // Zooms out as the character climbs so it stays in view: at height 500 the size is 1130
             // and the camera rises by about 31.
-            Camera.main.orthographicSize = 1080f + (input / 10);
-            Camera.main.transform.position = new Vector3(0f, input / 16, Camera.main.transform.position.z);
+            Camera.main.orthographicSize = 1080f + (height / 10);
+            Camera.main.transform.position = new Vector3(0f, height / 16, Camera.main.transform.position.z);
 
-            // The FX camera uses a far smaller scale, so the same climb barely widens it: at input
+            // The FX camera uses a far smaller scale, so the same climb barely widens it: at height
             // 700 it goes from 5 to 5.1.
-            _camerafx.orthographicSize = 5f + input / 7000;
+            _camerafx.orthographicSize = 5f + height / 7000;
         }
 
         // On landing, snaps the camera, supports and shadow back to rest. The backdrop layers and
         // the shadow scale are left where the jump put them.
-        if (input <= 0f && character.GetComponent<CharacterAnimController>().IsGrounded)
+        if (height <= 0f && character.GetComponent<CharacterAnimController>().IsGrounded)
         {
             Camera.main.orthographicSize = 1080f;
             // z = -500 is hard-set here, not read from the camera's starting position.
@@ -423,7 +423,7 @@ public class BackgroundController : MonoBehaviour
 
     /// <summary>
     /// Loads the atlas before reading AllBG, because the island sprites come from it. A key
-    /// TryGetValue does not find leaves copytexture null, and the island shows nothing. Worlds 2 to
+    /// TryGetValue does not find leaves islandSprite null, and the island shows nothing. Worlds 2 to
     /// 4 set the unused island children to null so the normal-world sprites do not remain.
     /// </summary>
     private void ChangeEnvironnement()
@@ -441,30 +441,30 @@ public class BackgroundController : MonoBehaviour
 
             foreground0.GetComponent<SpriteRenderer>().sprite = Resources.Load(_pathNormalBG + "foreground-00", typeof(Sprite)) as Sprite;
 
-            Sprite copytexture;
+            Sprite islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir04", out copytexture);
-            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tree", out copytexture);
-            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir04", out islandSprite);
+            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tree", out islandSprite);
+            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir01", out copytexture);
-            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir03", out copytexture);
-            backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir02", out copytexture);
-            backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir01", out islandSprite);
+            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir03", out islandSprite);
+            backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir02", out islandSprite);
+            backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower01", out copytexture);
-            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower05", out copytexture);
-            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower04", out copytexture);
-            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower02-cut", out copytexture);
-            backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower03", out copytexture);
-            backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower01", out islandSprite);
+            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower05", out islandSprite);
+            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower04", out islandSprite);
+            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower02-cut", out islandSprite);
+            backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower03", out islandSprite);
+            backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
            for (int j = 0; j < 12; j++)
             {
@@ -494,24 +494,24 @@ public class BackgroundController : MonoBehaviour
 
             foreground0.GetComponent<SpriteRenderer>().sprite = Resources.Load(_pathGraveyardBG + "foreground-00-G", typeof(Sprite)) as Sprite;
 
-            Sprite copytexture;
+            Sprite islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere04", out copytexture);
-            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere", out copytexture);
-            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere04", out islandSprite);
+            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere", out islandSprite);
+            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere01", out copytexture);
-            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere01", out islandSprite);
+            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = null;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower01", out copytexture);
-            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower05", out copytexture);
-            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower04", out copytexture);
-            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower01", out islandSprite);
+            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower05", out islandSprite);
+            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-cimetiere-tower04", out islandSprite);
+            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().sprite = null;
 
@@ -541,20 +541,20 @@ public class BackgroundController : MonoBehaviour
 
             foreground0.GetComponent<SpriteRenderer>().sprite = Resources.Load(_pathVikingBG + "foreground-00-V", typeof(Sprite)) as Sprite;
 
-            Sprite copytexture;
+            Sprite islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Os_02", out copytexture);
-            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("ile_Grave", out copytexture);
-            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Os_02", out islandSprite);
+            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("ile_Grave", out islandSprite);
+            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Os_01", out copytexture);
-            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Os_01", out islandSprite);
+            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = null;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_House", out copytexture);
-            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_House", out islandSprite);
+            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = null;
@@ -586,20 +586,20 @@ public class BackgroundController : MonoBehaviour
 
             foreground0.GetComponent<SpriteRenderer>().sprite = Resources.Load(_pathCandyBG + "foreground-00-C", typeof(Sprite)) as Sprite;
 
-            Sprite copytexture;
+            Sprite islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Glace", out copytexture);
-            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Cerise", out copytexture);
-            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Glace", out islandSprite);
+            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Cerise", out islandSprite);
+            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Phare", out copytexture);
-            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Phare", out islandSprite);
+            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = null;
 
-            HelperAtlas.instance.AllBG.TryGetValue("Ile_Maison", out copytexture);
-            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("Ile_Maison", out islandSprite);
+            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
             backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = null;
             backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = null;
@@ -649,10 +649,8 @@ public class BackgroundController : MonoBehaviour
     {
         if (_randEnv == 2)
         {
-            GameObject _fireflyClone;
-
             // The clone is not stored, so nothing here removes it when the world changes.
-            _fireflyClone = Instantiate(_fireflyEnv, _fireflyVect, Quaternion.identity) as GameObject;
+            Instantiate(_fireflyEnv, _fireflyVect, Quaternion.identity);
         }
     }
 
@@ -664,32 +662,32 @@ public class BackgroundController : MonoBehaviour
     {
         if (_randEnv == 1)
         {
-            background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _rainBG1, _timerLerpWeather * Time.deltaTime);
+            background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _rainBG1, _lerpRateWeather * Time.deltaTime);
         }
 
         if (_randEnv == 2)
         {
-            background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _snowBG1, _timerLerpWeather * Time.deltaTime);
+            background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _snowBG1, _lerpRateWeather * Time.deltaTime);
         }
 
-        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _rainAlpha, _timerLerpWeather * Time.deltaTime);
-        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _rainAlpha, _timerLerpWeather * Time.deltaTime);
+        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _rainAlpha, _lerpRateWeather * Time.deltaTime);
+        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _rainAlpha, _lerpRateWeather * Time.deltaTime);
 
-        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
+        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _rainColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _rainColor, _lerpRateWeather * Time.deltaTime);
     }
 
     /// <summary>
@@ -697,32 +695,32 @@ public class BackgroundController : MonoBehaviour
     /// </summary>
     private void FadeBackgroundWhenSnow()
     {
-        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _snowAlpha, _timerLerpWeather * Time.deltaTime);
-        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _snowAlpha, _timerLerpWeather * Time.deltaTime);
+        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _snowAlpha, _lerpRateWeather * Time.deltaTime);
+        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _snowAlpha, _lerpRateWeather * Time.deltaTime);
     }
 
     private void FadeBackgroundWhenCandy()
     {
-        background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _candyBG1, _timerLerpWeather * Time.deltaTime);
+        background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _candyBG1, _lerpRateWeather * Time.deltaTime);
 
-        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _snowAlpha, _timerLerpWeather * Time.deltaTime);
-        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _snowAlpha, _timerLerpWeather * Time.deltaTime);
+        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _snowAlpha, _lerpRateWeather * Time.deltaTime);
+        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _snowAlpha, _lerpRateWeather * Time.deltaTime);
 
-        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
+        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
 
-        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _candyColor, _timerLerpWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _candyColor, _lerpRateWeather * Time.deltaTime);
     }
 
     /// <summary>
@@ -744,30 +742,30 @@ public class BackgroundController : MonoBehaviour
 
             foreground0.GetComponent<SpriteRenderer>().sprite = Resources.Load(_pathNormalBG + "foreground-00", typeof(Sprite)) as Sprite;
 
-            Sprite copytexture;
+            Sprite islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir04", out copytexture);
-            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tree", out copytexture);
-            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir04", out islandSprite);
+            backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tree", out islandSprite);
+            backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir01", out copytexture);
-            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir03", out copytexture);
-            backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir02", out copytexture);
-            backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir01", out islandSprite);
+            backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir03", out islandSprite);
+            backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-menhir02", out islandSprite);
+            backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = islandSprite;
 
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower01", out copytexture);
-            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower05", out copytexture);
-            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower04", out copytexture);
-            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower02-cut", out copytexture);
-            backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = copytexture;
-            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower03", out copytexture);
-            backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().sprite = copytexture;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower01", out islandSprite);
+            backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower05", out islandSprite);
+            backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower04", out islandSprite);
+            backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower02-cut", out islandSprite);
+            backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().sprite = islandSprite;
+            HelperAtlas.instance.AllBG.TryGetValue("BG-island-tower03", out islandSprite);
+            backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().sprite = islandSprite;
             _isMenuLoaded = true;
         }
     }
@@ -806,26 +804,26 @@ public class BackgroundController : MonoBehaviour
     /// </summary>
     public void ResetFadeBackgroundColor()
     {
-        background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        background0.GetComponent<SpriteRenderer>().color = Color.Lerp(background0.GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
 
-        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        background1_1.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_1.GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        background1_2.GetComponent<SpriteRenderer>().color = Color.Lerp(background1_2.GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
 
-        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        background2.GetComponent<SpriteRenderer>().color = Color.Lerp(background2.GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        background3.GetComponent<SpriteRenderer>().color = Color.Lerp(background3.GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
 
-        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland41.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland42.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
 
-        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland51.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
 
-        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
-        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _weatherReset, _timerLerpBack * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(0).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(1).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(2).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(3).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
+        backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color = Color.Lerp(backgroundIsland52.transform.GetChild(4).GetComponent<SpriteRenderer>().color, _weatherReset, _lerpRateBack * Time.deltaTime);
     }
 
     /// <summary>

@@ -119,7 +119,7 @@ public class BonusMagnetController : MonoBehaviour
     /// </summary>
     void ExploseMagnet(DeadType deadType, int sens, int dx, int dy, int dr, int id)
     {
-        GameObject explose      = (GameObject)Instantiate(prefabDead);
+        GameObject explose      = Instantiate(prefabDead);
         DeadController deadcont = explose.GetComponentInChildren<DeadController>();
         explose.transform.position = this.gameObject.transform.position;
         // Parenting to the grandparent keeps the piece alive when this object is destroyed at the

@@ -65,7 +65,7 @@ public class BonusShieldController : MonoBehaviour
     /// object once "broken" ends.
     /// </summary>
     void ExploseShield(DeadType deadType, int sens, int dx, int dy, int dr, int id) {
-        GameObject explose      = (GameObject)Instantiate(prefabDead);
+        GameObject explose      = Instantiate(prefabDead);
         DeadController deadcont = explose.GetComponentInChildren<DeadController>();
         explose.transform.position = this.gameObject.transform.position;
         explose.transform.parent = this.transform.parent.parent;

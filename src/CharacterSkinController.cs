@@ -46,9 +46,9 @@ public class CharacterSkinController : MonoBehaviour
 	{
 		if(obj == PackageType.SuperPanda)
 		{
-			// Uses the ItemID of the first Hat entry in package 10005 as the skin id; other
+			// Uses the ItemID of the first Hat entry in the SuperPanda package as the skin id; other
 			// package types keep the current id but still rebuild.
-			_currentSkinId = Singleton<GameMain>.Instance.GetPackage(10005).ItemContent.Find(p => { return p.itemType == PackItemType.Hat; }).ItemID;
+			_currentSkinId = Singleton<GameMain>.Instance.GetPackage((int)PackageType.SuperPanda).ItemContent.Find(p => { return p.itemType == PackItemType.Hat; }).ItemID;
 			
 		}
 		UpdateSkin();

@@ -89,8 +89,8 @@ public class DeadController : MonoBehaviour {
 		
 		spriteRenderer.sprite = sprite;
 
-        Rigidbody2D rp = gameObject.GetComponentInChildren<Rigidbody2D>();
-        rp.velocity = new Vector2(sens * dx, dy);
-        rp.angularVelocity = sens * dr;
+        Rigidbody2D body = gameObject.GetComponentInChildren<Rigidbody2D>();
+        body.velocity = new Vector2(sens * dx, dy);
+        body.angularVelocity = sens * dr;
 	}
 }

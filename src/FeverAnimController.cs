@@ -12,7 +12,7 @@ public class FeverAnimController : MonoBehaviour
         _clip = GetComponentInChildren<GAF.Core.GAFMovieClip>();
         _clip.gotoAndStop(0);
         // The trigger on the last frame hides the object when the clip finishes.
-        _clip.addTrigger(new System.Action<GAFBaseClip>(this.EndAnim), (uint)_clip.getFramesCount());
+        _clip.addTrigger(EndAnim, _clip.getFramesCount());
     }
 
     private void OnEnable()

@@ -15,9 +15,9 @@ public class FurryAnimController : MonoBehaviour
         _clip = GetComponentInChildren<GAF.Core.GAFMovieClip>();
         _clip.gotoAndStop(0);
         // The punch sound fires at frame 22, timed to the hit in the animation.
-        _clip.addTrigger(new System.Action<GAFBaseClip>(this.PlaySound), 22);
+        _clip.addTrigger(PlaySound, 22);
         // A trigger at the last frame hides the object so it can be re-enabled to play again.
-        _clip.addTrigger(new System.Action<GAFBaseClip>(this.EndAnim), (uint)_clip.getFramesCount());
+        _clip.addTrigger(EndAnim, _clip.getFramesCount());
     }
 
     private void OnEnable()

@@ -79,9 +79,9 @@ public class ItemController : MonoBehaviour
     }
 
     private bool _isTutorial;
-    private GameObject playerObjectP;
-    private PlayerController playerP;
-    private CharacterAnimController characterP;
+    private GameObject _playerObject;
+    private PlayerController _player;
+    private CharacterAnimController _character;
 
     public bool IsTutorial
     {
@@ -116,9 +116,9 @@ public class ItemController : MonoBehaviour
 
         // Caches the player. Start runs after Initialization when both are called in the same
         // frame as creation, so Initialization cannot depend on these fields.
-        playerObjectP = GameObject.Find("game_player");
-        playerP = playerObjectP.GetComponent<PlayerController>();
-        characterP = playerP.GetComponentInChildren<CharacterAnimController>();
+        _playerObject = GameObject.Find("game_player");
+        _player = _playerObject.GetComponent<PlayerController>();
+        _character = _player.GetComponentInChildren<CharacterAnimController>();
     }
 
     // Update is called once per frame
@@ -221,9 +221,9 @@ public class ItemController : MonoBehaviour
             // the hitbox stays narrow.
             if (_itemType == ItemType.Panda || _itemType == ItemType.PandaFurry)
             {
-                if (characterP.LastYPos > characterP.transform.position.y)
+                if (_character.LastYPos > _character.transform.position.y)
                 {
-                    if (characterP.LastYPos > transform.position.y)
+                    if (_character.LastYPos > transform.position.y)
                     {
                         GetComponent<BoxCollider2D>().size = new Vector2(400f, 152.4341f);
                     }
@@ -244,9 +244,9 @@ public class ItemController : MonoBehaviour
             // rising from below it.
             if (_itemType == ItemType.PandaDown)
             {
-                if (characterP.LastYPos < characterP.transform.position.y)
+                if (_character.LastYPos < _character.transform.position.y)
                 {
-                    if (characterP.LastYPos < transform.position.y)
+                    if (_character.LastYPos < transform.position.y)
                     {
                         GetComponent<BoxCollider2D>().size = new Vector2(400f, 152.4341f);
                     }
@@ -468,7 +468,8 @@ public class ItemController : MonoBehaviour
 
     /// <summary>
     /// Destroys or bursts an item that has not been collected yet. withParticles only controls the
-    /// debris; the item is removed either way.
+    /// debris; the item is removed either way, except a PandaBad once the mode has ended, which
+    /// returns to idle.
     /// </summary>
     public void Break(bool withParticles)
     {

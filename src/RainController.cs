@@ -41,7 +41,7 @@ public class RainController : MonoBehaviour
     private float _thunderTimerSpawn;
 
     //Rain var
-    private bool _rainFainted;
+    private bool _isRainFading;
     #endregion
 
     #region functions
@@ -162,10 +162,10 @@ public class RainController : MonoBehaviour
         }
 
         //Thunder Part
-        if (!_isAnimPaused && !_rainFainted)
+        if (!_isAnimPaused && !_isRainFading)
         {
             // The countdown freezes while paused and stops for good once EndRain has set
-            // _rainFainted.
+            // _isRainFading.
             _thunderTimerSpawn -= Time.deltaTime;
             if (_thunderTimerSpawn <= 0)
             {
@@ -250,8 +250,8 @@ public class RainController : MonoBehaviour
 
     public void EndRain()
     {
-        // Setting _rainFainted at once stops new thunder from being scheduled during the fade-out.
-        _rainFainted = true;
+        // Setting _isRainFading at once stops new thunder from being scheduled during the fade-out.
+        _isRainFading = true;
         AtmosphereClear();
         ParticlesDecrease();
 

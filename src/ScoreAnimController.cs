@@ -18,118 +18,118 @@ public class ScoreAnimController : MonoBehaviour
         GAFMovieClip[] clips = GetComponentsInChildren<GAFMovieClip>();
         // Hierarchy order from GetComponentsInChildren decides which clip is which, and fewer than
         // two clips makes the index throw.
-        GAFMovieClip pc = clips[0];
-        GAFMovieClip cc = clips[1];
+        GAFMovieClip pointsClip = clips[0];
+        GAFMovieClip comboClip = clips[1];
 
         // Points and combo add into one count capped at 14. For example, 6 points with combo 5
         // gives 11, and 10 with combo 6 gives 14.
-        uint props = (uint)addPoint + combo;
-        if (props > 14)
-            props = 14;
+        uint count = (uint)addPoint + combo;
+        if (count > 14)
+            count = 14;
 
         if (combo > 0 && addPoint > 0)
         {
-            if (props <= 0)
+            if (count <= 0)
                 return;
 
             // Pitch rises 0.1 per combo step, so combo 3 plays at 1.1.
             SoundManager.Instance.PlaySoundComboWithPitch(comboSound, 0.8f + combo * 0.1f);
 
-            pc.enabled = false;
+            pointsClip.enabled = false;
 
-            cc.setSequence("idle" + props, true);
+            comboClip.setSequence("idle" + count, true);
             // The trigger frame is count * 40 - 1, so count 5 fires at frame 199 and then destroys
             // the pop-up.
-            cc.addTrigger(AnimCompleted, ((props * 40) - 1));
+            comboClip.addTrigger(AnimCompleted, ((count * 40) - 1));
             // Scale grows with the count: about 2.07 at 1 and about 2.94 at 14.
-            float scale = 2 + 0.067f * props;
-            cc.transform.localScale = new Vector3(scale, scale, 1f);
+            float scale = 2 + 0.067f * count;
+            comboClip.transform.localScale = new Vector3(scale, scale, 1f);
         }
         else
         {
-            cc.enabled = false;
+            comboClip.enabled = false;
             // Points from 1 to 10 select idle1 to idle10, with a trigger at 40 frames per point.
             // Any other value, including 0 or more than 10, uses idle11 and frame 440.
             switch (addPoint)
             {
                 case 1:
-                    pc.setSequence("idle1", true);
+                    pointsClip.setSequence("idle1", true);
                     // With no combo the trigger destroys the pop-up. With a combo but non-positive
                     // points, it only disables the points clip and the object stays.
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 40);
+                        pointsClip.addTrigger(AnimCompleted, 40);
                     else
-                        pc.addTrigger(EndAnimScore, 40);
+                        pointsClip.addTrigger(EndAnimScore, 40);
                     break;
                 case 2:
-                    pc.setSequence("idle2", true);
+                    pointsClip.setSequence("idle2", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 80);
+                        pointsClip.addTrigger(AnimCompleted, 80);
                     else
-                        pc.addTrigger(EndAnimScore, 80);
+                        pointsClip.addTrigger(EndAnimScore, 80);
                     break;
                 case 3:
-                    pc.setSequence("idle3", true);
+                    pointsClip.setSequence("idle3", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 120);
+                        pointsClip.addTrigger(AnimCompleted, 120);
                     else
-                        pc.addTrigger(EndAnimScore, 120);
+                        pointsClip.addTrigger(EndAnimScore, 120);
                     break;
                 case 4:
-                    pc.setSequence("idle4", true);
+                    pointsClip.setSequence("idle4", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 160);
+                        pointsClip.addTrigger(AnimCompleted, 160);
                     else
-                        pc.addTrigger(EndAnimScore, 160);
+                        pointsClip.addTrigger(EndAnimScore, 160);
                     break;
                 case 5:
-                    pc.setSequence("idle5", true);
+                    pointsClip.setSequence("idle5", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 200);
+                        pointsClip.addTrigger(AnimCompleted, 200);
                     else
-                        pc.addTrigger(EndAnimScore, 200);
+                        pointsClip.addTrigger(EndAnimScore, 200);
                     break;
                 case 6:
-                    pc.setSequence("idle6", true);
+                    pointsClip.setSequence("idle6", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 240);
+                        pointsClip.addTrigger(AnimCompleted, 240);
                     else
-                        pc.addTrigger(EndAnimScore, 240);
+                        pointsClip.addTrigger(EndAnimScore, 240);
                     break;
                 case 7:
-                    pc.setSequence("idle7", true);
+                    pointsClip.setSequence("idle7", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 280);
+                        pointsClip.addTrigger(AnimCompleted, 280);
                     else
-                        pc.addTrigger(EndAnimScore, 280);
+                        pointsClip.addTrigger(EndAnimScore, 280);
                     break;
                 case 8:
-                    pc.setSequence("idle8", true);
+                    pointsClip.setSequence("idle8", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 320);
+                        pointsClip.addTrigger(AnimCompleted, 320);
                     else
-                        pc.addTrigger(EndAnimScore, 320);
+                        pointsClip.addTrigger(EndAnimScore, 320);
                     break;
                 case 9:
-                    pc.setSequence("idle9", true);
+                    pointsClip.setSequence("idle9", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 360);
+                        pointsClip.addTrigger(AnimCompleted, 360);
                     else
-                        pc.addTrigger(EndAnimScore, 360);
+                        pointsClip.addTrigger(EndAnimScore, 360);
                     break;
                 case 10:
-                    pc.setSequence("idle10", true);
+                    pointsClip.setSequence("idle10", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 400);
+                        pointsClip.addTrigger(AnimCompleted, 400);
                     else
-                        pc.addTrigger(EndAnimScore, 400);
+                        pointsClip.addTrigger(EndAnimScore, 400);
                     break;
                 default:
-                    pc.setSequence("idle11", true);
+                    pointsClip.setSequence("idle11", true);
                     if (combo == 0)
-                        pc.addTrigger(AnimCompleted, 440);
+                        pointsClip.addTrigger(AnimCompleted, 440);
                     else
-                        pc.addTrigger(EndAnimScore, 440);
+                        pointsClip.addTrigger(EndAnimScore, 440);
                     break;
             }
         }

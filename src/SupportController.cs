@@ -29,8 +29,8 @@ public class SupportController : MonoBehaviour
         _clip.gotoAndStop(1);
         // Both triggers are registered once here and stay in place for every later Hide and
         // Display.
-        _clip.addTrigger(EndHide, (uint)97);
-        _clip.addTrigger(EndDisplay, (uint)135);
+        _clip.addTrigger(EndHide, 97);
+        _clip.addTrigger(EndDisplay, 135);
     }
 
     // Update is called once per frame
