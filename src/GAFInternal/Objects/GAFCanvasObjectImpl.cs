@@ -166,8 +166,7 @@ namespace GAFInternal.Objects
 		{
 			if (currentState != previousState)
 			{
-				GAFBaseClip mesh = serializedProperties.clip;
-				updateGeometryTransform(false, mesh);
+				updateGeometryTransform(false, serializedProperties.clip);
 			}
 		}
 
@@ -238,7 +237,6 @@ namespace GAFInternal.Objects
 
 		protected virtual void resetRenderer()
 		{
-			var mesh = serializedProperties.clip;
 		}
 
 		#endregion
@@ -255,9 +253,7 @@ namespace GAFInternal.Objects
 			GAFObjectData _Data)
 		{
 			GAFCanvasObjectImpl result = null;
-			var type = _Data.type;
-
-			switch(type)
+			switch(_Data.type)
 			{
 				case GAFObjectType.Texture:
 					result = getImplForTextureType(_Object, _Manager, _Data);

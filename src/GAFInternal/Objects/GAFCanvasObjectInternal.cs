@@ -238,9 +238,7 @@ namespace GAFInternal.Objects
             get
             {
                 // Always returns null; the mesh is never taken from the implementation.
-                Mesh ret = null;
-
-                return ret;
+                return null;
             }
         }
 
