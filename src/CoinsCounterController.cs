@@ -39,8 +39,7 @@ public class CoinsCounterController : MonoBehaviour
 
         _menu = GameObject.Find("canvas_ui_menu").GetComponent<MenuController>();
 
-        Image img = GetComponent<Image>();
-        img.material = material;
+        GetComponent<Image>().material = material;
 
         textCoins.material = material;
     }

@@ -215,8 +215,8 @@ public class EndGameController : MonoBehaviour
 	}
 
 	public void GoToShop(bool anim, int page) {
-        // _isShopUnlocked lets the unlock popup and the transition path open the shop while
-        // _isLocked is still set.
+        // _isShopUnlocked lets the unlock popup's shop buttons (GoToSkinShop, GoToUpgradeShop)
+        // open the shop while _isLocked is still set.
         if (this._isShopUnlocked || (!this._isLocked && !this._isMissionsLocked)) {
 			this._isAnimClose = true;
 			this._isReplay = false;

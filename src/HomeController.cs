@@ -181,8 +181,7 @@ public class HomeController : MonoBehaviour
 			// The sine result is mapped from the range -1 to 1 onto 0 to 1; at _time 0.25,
 			// sin(1.5) is about 0.997, giving an alpha of about 0.999.
 			float alphaValue = (Mathf.Sin (_time * 6) + 1) / 2;
-			Color tempColor = new Color (tapToPlay.color.r, tapToPlay.color.g, tapToPlay.color.b, alphaValue);
-			tapToPlay.color = tempColor;
+			tapToPlay.color = new Color (tapToPlay.color.r, tapToPlay.color.g, tapToPlay.color.b, alphaValue);
 		}
 	}
 	#endregion

@@ -93,8 +93,7 @@ public class MissionController : MonoBehaviour {
 		_counter.text = _currentValue + "/" + _mission.missionValue;
 
 		// A missionValue of zero makes this division give NaN or infinity rather than throw.
-		float jaugeAmount = (float)(_currentValue)/(float)(_mission.missionValue);
-		_jauge.fillAmount = jaugeAmount;
+		_jauge.fillAmount = (float)_currentValue / _mission.missionValue;
 
 		costTitle.text = Localization.GetText("ui.missionSkip").ToUpper();
 		costValue.text = 200.ToString();

@@ -122,10 +122,10 @@ public class OptionsController : MonoBehaviour
 	}
     public void ControlsGameClicked()
     {
-        bool key = (Singleton<GameMain>.Instance.config.playerPrefsKeyControls == 0) ? false : true;
+        bool isControlsOn = (Singleton<GameMain>.Instance.config.playerPrefsKeyControls == 0) ? false : true;
 
         // Flips 0 and 1; any nonzero value counts as on and becomes 0.
-        Singleton<GameMain>.Instance.config.playerPrefsKeyControls = (key == true) ? 0 : 1;
+        Singleton<GameMain>.Instance.config.playerPrefsKeyControls = (isControlsOn == true) ? 0 : 1;
       
 
         btControls.GetComponentInChildren<Text>().text = Localization.GetText("ui.optionsControls").ToUpper() + " : " + Singleton<GameMain>.Instance.config.playerPrefsKeyControls;
@@ -170,7 +170,7 @@ public class OptionsController : MonoBehaviour
 		
 		foreach (Sprite sprite in sprites) 
 		{
-			GameObject component = GameObject.Instantiate(tutoComponentPrefab) as GameObject;
+			GameObject component = GameObject.Instantiate(tutoComponentPrefab);
 			component.transform.SetParent(tutoPanelContent.transform);
 			
 			RectTransform rectTransform = component.GetComponent<RectTransform>();

@@ -15,14 +15,14 @@ public class Pagination : MonoBehaviour
 	
 	void Start()
 	{
-		GridLayoutGroup aux = GetComponent<GridLayoutGroup>();
+		GridLayoutGroup grid = GetComponent<GridLayoutGroup>();
 		// Dots are 1.3% and gaps 0.4% of screen width, e.g. 1000px gives 13px cells and 4px
 		// spacing.
 		float w = Screen.currentResolution.width * .013f;
 		float m = Screen.currentResolution.width * .004f;
 		
-		aux.cellSize = aux.cellSize = new Vector2(w, w);  
-		aux.spacing = new Vector2(m, m); 
+		grid.cellSize = new Vector2(w, w);  
+		grid.spacing = new Vector2(m, m); 
 	}
 	
 	public void Initialize(int size, int defaultSelect)
@@ -31,7 +31,7 @@ public class Pagination : MonoBehaviour
 		
 		for (int i = 0; i < size; i++)
 		{
-			GameObject g = Instantiate(prefab) as GameObject;
+			GameObject g = Instantiate(prefab);
 			g.transform.SetParent(transform);
 			_nav[i] = g.GetComponent<Image>();
 

@@ -41,10 +41,10 @@ public class ProupPromptManager : MonoBehaviour
         close=GlobalTools.FindChild<Button>(transform,"back_btn_later");
     }
 
-    /// <param name="promptType">提示类型。</param>
+    /// <param name="message">提示内容。</param>
     /// <param name="successCall">购买成功回调。</param>
     /// <param name="failedCall">购买失败回调。</param>
-    public void Show(string promptType, Action successCall = null, Action failedCall = null)
+    public void Show(string message, Action successCall = null, Action failedCall = null)
     {
         Init();
         if (GameController.Instance.IsStarted)
@@ -61,7 +61,7 @@ public class ProupPromptManager : MonoBehaviour
 			}
 			ClosePanel();
         });
-        promptMessage.text = promptType;
+        promptMessage.text = message;
         buy.onClick.RemoveAllListeners();
         buy.onClick.AddListener(() => 
         {
@@ -72,7 +72,7 @@ public class ProupPromptManager : MonoBehaviour
             }
         });
         if (ProupPromptManager.Instance != null) {
-            if (promptType == "真的要离开了吗？")
+            if (message == "真的要离开了吗？")
             {
                 buytxt.text = "是的";
             }   

@@ -99,24 +99,24 @@ public class ResourcesManager : MonoBehaviour {
     {
         foreach (GameObject go in listGAF1)
         {
-            GameObject mat = GameObject.Instantiate(go);
-            mat.transform.SetParent(GAFContainer.transform);
+            GameObject clone = GameObject.Instantiate(go);
+            clone.transform.SetParent(GAFContainer.transform);
         }
     }
     void Load2()
     {
         foreach (GameObject go in listGAF2)
         {
-            GameObject mat = GameObject.Instantiate(go);
-            mat.transform.SetParent(GAFContainer.transform);
+            GameObject clone = GameObject.Instantiate(go);
+            clone.transform.SetParent(GAFContainer.transform);
         }
     }
     void Load3()
     {
         foreach (GameObject go in listGAF3)
         {
-            GameObject mat = GameObject.Instantiate(go);
-            mat.transform.SetParent(GAFContainer.transform);
+            GameObject clone = GameObject.Instantiate(go);
+            clone.transform.SetParent(GAFContainer.transform);
         }
     }
     void Unload1()

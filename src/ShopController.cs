@@ -28,8 +28,8 @@ public class ShopController : MonoBehaviour {
         // so the two must match.
         int i = 0;
         foreach (GameObject component in components) {
-            RectTransform images = component.GetComponent<RectTransform>();
-            images.anchoredPosition = new Vector3(Screen.width * i, 0.0f, 0.0f);
+            RectTransform rectTransform = component.GetComponent<RectTransform>();
+            rectTransform.anchoredPosition = new Vector3(Screen.width * i, 0.0f, 0.0f);
             i++;
         }
         

@@ -53,7 +53,7 @@ public class ShopCustomizationController : MonoBehaviour {
 
         contentContainerLayout.cellSize = new Vector2(itemSize, itemSize);
         int oldLevel = Singleton<GameMain>.Instance.config.playerPrefsKeyMissionsLevel;
-        bool notifExamPlay = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
+        bool isShopNotifOn = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
         int currentCid = Singleton<GameMain>.Instance.config.playerPrefsKeyCurrentCustomizationID;
         _items = new List<CustomizationItemController>();
         foreach (CustomizationData datas in Constants.customizations) {
@@ -62,7 +62,7 @@ public class ShopCustomizationController : MonoBehaviour {
             CustomizationItemController item = gameobj.GetComponent<CustomizationItemController>();
             // Hat 35 is shown locked when the shop notification is on and the level is 2, so
             // OnEnable can play its delayed unlock animation.
-            if (datas.id == 35 && notifExamPlay && oldLevel == 2) {
+            if (datas.id == 35 && isShopNotifOn && oldLevel == 2) {
                 item.InitWithDatas(datas, false);
             } else {
             item.InitWithDatas(datas, IsUnlockCustomizationId(datas.id));
@@ -100,9 +100,9 @@ public class ShopCustomizationController : MonoBehaviour {
         UpdateDisplay();
 
         int oldLevel = Singleton<GameMain>.Instance.config.playerPrefsKeyMissionsLevel;
-        bool notifExamPlay = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
+        bool isShopNotifOn = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
 
-        if (notifExamPlay && oldLevel == 2) {
+        if (isShopNotifOn && oldLevel == 2) {
             foreach (CustomizationItemController item in _items) {
                 if (item.Datas.id == 35) {
                     Animator ani = item.GetComponent<Animator>();
@@ -226,7 +226,7 @@ public class ShopCustomizationController : MonoBehaviour {
 
     public void UpdateDisplay() {
         int level = Singleton<GameMain>.Instance.config.playerPrefsKeyMissionsLevel;
-        bool notifExamPlay = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
+        bool isShopNotifOn = Singleton<GameMain>.Instance.config.playerPrefsKeyMenuShopNotif == 1;
         if (_items != null) {
             foreach (CustomizationItemController item in _items) {
                 item.UpdateDisplay();
