@@ -89,8 +89,7 @@ public class GameMain : Singleton<GameMain>
 
     string ReadJson<T>()
     {
-       string read = typeof(T).FullName;
-       TextAsset jsonTxt = Resources.Load<TextAsset>("Json/" + read);
+       TextAsset jsonTxt = Resources.Load<TextAsset>("Json/" + typeof(T).FullName);
        if (jsonTxt != null) 
        {
             return jsonTxt.text;

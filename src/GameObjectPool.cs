@@ -13,7 +13,7 @@ public class GameObjectPool : MonoBehaviour {
     /// Live instances per combined key. Destroyed entries compare equal to null and are skipped,
     /// not removed.
     /// </summary>
-    static Dictionary<string,List<GameObject>> dic = new Dictionary<string, List<GameObject>>();
+    static Dictionary<string,List<GameObject>> instances = new Dictionary<string, List<GameObject>>();
     /// <summary>
     /// Loaded prefabs per combined key, kept so Resources.Load runs once per key. Clear and
     /// ClearAll leave this cache alone.
@@ -21,11 +21,11 @@ public class GameObjectPool : MonoBehaviour {
     static Dictionary<string, List<GameObject>> loadRes = new Dictionary<string, List<GameObject>>();
     static void Add(string key,GameObject go)
     {
-        if(!dic.ContainsKey(key))
+        if(!instances.ContainsKey(key))
         {
-            dic.Add(key,new List<GameObject>());
+            instances.Add(key,new List<GameObject>());
         }
-        dic[key].Add(go);
+        instances[key].Add(go);
     }
     static void AddRes(string key, GameObject go)
     {
@@ -42,15 +42,15 @@ public class GameObjectPool : MonoBehaviour {
 
     static GameObject FindUsable(string key)
     {
-        if (dic.ContainsKey(key))
+        if (instances.ContainsKey(key))
         {
-            for (int i = 0; i < dic[key].Count; i++)
+            for (int i = 0; i < instances[key].Count; i++)
             {
                 // Only inactive instances count as free, because MyDestory hides objects instead
                 // of destroying them.
-                if (dic[key][i] != null && dic[key][i].activeSelf == false)
+                if (instances[key][i] != null && instances[key][i].activeSelf == false)
                 {
-                    return dic[key][i];
+                    return instances[key][i];
                 }
             }
         }
@@ -97,10 +97,10 @@ public class GameObjectPool : MonoBehaviour {
     {
         // Instances are stored under the combined key, so key must be given in that same
         // key/objName form. Removed instances stay in the scene but can no longer be reused.
-        dic.Remove(key);
+        instances.Remove(key);
     }
     public static void ClearAll()
     {
-        dic.Clear();
+        instances.Clear();
     }
 }

@@ -114,13 +114,12 @@ public class GlobalTools {
     {
         // Reuses child i if it exists, otherwise clones child 0, so grid needs at least one child.
         // The clone is not parented under grid.
-        Transform item = i < grid.childCount ? grid.GetChild(i) : GameObject.Instantiate(grid.GetChild(0).gameObject).transform;
-        return item;
+        return i < grid.childCount ? grid.GetChild(i) : GameObject.Instantiate(grid.GetChild(0).gameObject).transform;
     }
     public static Color GetColor(int r, int g, int b, int a)
     {
         // Maps 0–255 channels to Unity's 0–1 range, e.g. 255 gives 1 and 51 gives 0.2.
-        return new Color((float)r / 255f, (float)g / 255f, (float)b / 255f, (float)a / 255f);
+        return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
     }
     #endregion
 }

@@ -23,7 +23,7 @@ public class HelperFPS : MonoBehaviour {
 
 	private int  frames = 0; 
 	private float timeleft;
-	string format;
+	string fpsText;
 
 	public GUIStyle fpsLabelStyle;
 
@@ -47,9 +47,9 @@ public class HelperFPS : MonoBehaviour {
 
 	void OnGUI()
 	{
-		// format stays null until the first interval ends, so the label is empty for about half a
+		// fpsText stays null until the first interval ends, so the label is empty for about half a
 		// second.
-		GUI.Label(rect, format, fpsLabelStyle);
+		GUI.Label(rect, fpsText, fpsLabelStyle);
 	}
 	
 	// Update is called once per frame
@@ -67,7 +67,7 @@ public class HelperFPS : MonoBehaviour {
 			// Average of the per-frame rates over the interval, e.g. 25 frames adding up to 1250
 			// give 50 FPS.
 			fps = accum/frames;
-			format = System.String.Format("{0:F2} FPS",fps);
+			fpsText = System.String.Format("{0:F2} FPS",fps);
 			if(iFpsListener != null)
 			{
 				// Bands: below 10 is low, 10 up to 30 is medium, and 30 or more is full. The

@@ -9,8 +9,8 @@ public class HelperFacebookTracking : Singleton<HelperFacebookTracking>
     /// </summary>
     public void LogPurchase(float priceAmount, string priceCurrency, string packageName)
     {
-        Dictionary<string, object> a = new Dictionary<string, object>();
-        a["tanoojump_packagename"] = packageName;
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters["tanoojump_packagename"] = packageName;
     }
 
     /// <summary>
@@ -18,7 +18,7 @@ public class HelperFacebookTracking : Singleton<HelperFacebookTracking>
     /// </summary>
     public void LogSpentCredits(int numGold, string storeItem)
     {
-        Dictionary<string, object> a = new Dictionary<string, object>();
-        a["tanoojump_purchased_item"] = storeItem;
+        Dictionary<string, object> parameters = new Dictionary<string, object>();
+        parameters["tanoojump_purchased_item"] = storeItem;
     }
 }

@@ -5,7 +5,7 @@ public class HelperGameAnalytics : MonoBehaviour
     /// <summary>
     /// Coin balance at or above which no events are sent to GameAnalytics.
     /// </summary>
-    static int test = 500000; 
+    static int coinsLimit = 500000; 
 
     #region GA
 
@@ -23,7 +23,7 @@ public class HelperGameAnalytics : MonoBehaviour
     {
         // Every event method here is skipped for a player holding 500000 coins or more, so those
         // players never show up in any event stream.
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             // Sends a Google Play business event, passing through the receipt and signature.
             GameAnalyticsSDK.GameAnalytics.NewBusinessEventGooglePlay(currency, amount, itemType, itemId, cartType, receipt, signature);
@@ -40,7 +40,7 @@ public class HelperGameAnalytics : MonoBehaviour
     /// <param name="itemId">Item identifier.Item Over level / title of item bought.</param>
     public static void NewResourceEvent(GameAnalyticsSDK.GAResourceFlowType flowType, string currency, float amount, string itemType, string itemId)
     {
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             // amount is passed as a float, while the business event takes an int.
             GameAnalyticsSDK.GameAnalytics.NewResourceEvent(flowType, currency, amount, itemType, itemId);
@@ -57,7 +57,7 @@ public class HelperGameAnalytics : MonoBehaviour
     /// <param name="score">Score.</param>
     public static void NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus progressionStatus, string progression01, string progression02, string progression03, int score)
     {
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             // The score goes with up to three progression strings.
             GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(progressionStatus, progression01, progression02, progression03, score);
@@ -71,7 +71,7 @@ public class HelperGameAnalytics : MonoBehaviour
     /// <param name="eventValue"></param>
     public static void NewDesignEvent(string eventName, float eventValue)
     {
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent(eventName, eventValue);
         }
@@ -84,7 +84,7 @@ public class HelperGameAnalytics : MonoBehaviour
     public static void NewDesignEvent(string eventName)
     {
         // Every free-coins click event from the shop goes through this gate.
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             GameAnalyticsSDK.GameAnalytics.NewDesignEvent(eventName);
         }
@@ -97,7 +97,7 @@ public class HelperGameAnalytics : MonoBehaviour
     /// <param name="message">Message.</param>
     public static void NewErrorEvent(GameAnalyticsSDK.GAErrorSeverity severity, string message)
     {
-        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < test)
+        if(Singleton<GameMain>.Instance.config.playerPrefsKeyCoins < coinsLimit)
         {
             GameAnalyticsSDK.GameAnalytics.NewErrorEvent(severity, message);
         }

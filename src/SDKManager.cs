@@ -30,8 +30,8 @@ public class SDKManager : Singleton<SDKManager>
     private Vector2 scrollpos;
     public Rect windowRect;
     public int windowID;
-    private bool isCan = true;//今日是否已经领取过
-    private float SetTimd = 1f;
+    private bool canReceiveToday = true;//今日是否还可以领取
+    private float nextReportTime = 1f;
     private string shopcoinsvalue = string.Empty;//金币商城
     private string coinlessvalue = string.Empty;//金币不足
     private string gamecollisionvalue = string.Empty;//游戏中发生碰撞
@@ -165,18 +165,18 @@ public class SDKManager : Singleton<SDKManager>
     }
     public bool IsCan()
     {
-        return this.isCan;
+        return this.canReceiveToday;
     }
 
     public void IsHaveToReceiveToday(string str)
     {
         if (str.Equals("0"))//可以领取
         {
-            isCan = true;
+            canReceiveToday = true;
         }
         else
         {
-            isCan = false;
+            canReceiveToday = false;
         }
     }
 
@@ -324,10 +324,10 @@ public class SDKManager : Singleton<SDKManager>
         {
             gameRunTime += Time.deltaTime;
         }
-        if (gameRunTime >= SetTimd)
+        if (gameRunTime >= nextReportTime)
         {
             transmit(System.Math.Floor(gameRunTime).ToString());
-            SetTimd++;
+            nextReportTime++;
         }
     }
 

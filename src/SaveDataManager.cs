@@ -9,10 +9,10 @@ public class SaveDataManager : SingleTonNoMono<SaveDataManager>
 {
     public string FolderName = string.Empty;
 
-    public void Save<T>(T type) where T : new()
+    public void Save<T>(T data) where T : new()
     {
         string Path = UnityEngine.Application.persistentDataPath;
-        string SaveText = JsonConvert.SerializeObject(type);
+        string SaveText = JsonConvert.SerializeObject(data);
         StreamWriter writer;
 
         // One file per type, named by its full type name, so two types never share a save.
@@ -32,22 +32,21 @@ public class SaveDataManager : SingleTonNoMono<SaveDataManager>
     {
         string Path = UnityEngine.Application.persistentDataPath;
         StreamReader read = null;
-        string TypePath = typeof(T).FullName;
+        string typeName = typeof(T).FullName;
 
         try
         {
-            read = File.OpenText(Path + "//" + TypePath + ".txt");
+            read = File.OpenText(Path + "//" + typeName + ".txt");
         }
         catch (Exception)
         {
 
             // Runs when opening fails for any reason, not just a missing file; it writes a fresh
-            // default object, overwriting nothing since the open already failed.
+            // default object, replacing a file that exists but could not be opened.
             Save(default(T) == null ? new T() : default(T));
-            read = File.OpenText(Path + "//" + TypePath + ".txt");
+            read = File.OpenText(Path + "//" + typeName + ".txt");
         }
 
-        T type = default(T);
         string output = string.Empty;
         string line = read.ReadLine();
   
@@ -81,9 +80,7 @@ public class SaveDataManager : SingleTonNoMono<SaveDataManager>
 
         // Lines are joined without separators, so newlines inside the JSON text are dropped before
         // parsing.
-        type = JsonConvert.DeserializeObject<T>(output);
-
-        return type;
+        return JsonConvert.DeserializeObject<T>(output);
 
     }
 
